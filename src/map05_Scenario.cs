@@ -1,0 +1,207 @@
+using System.Collections;
+using UnityEngine;
+
+[System.Serializable]
+public class map05_Scenario : MonoBehaviour {
+
+	public bool showT1;
+	public GameObject tut1;
+
+	public bool showT2;
+	public GameObject tut2;
+
+	public bool showT3;
+	public GameObject tut3;
+
+	public bool showT4;
+	public GameObject tut4;
+
+	public float player2Trig1Dist;
+	public GameObject doorClosed;
+	public GameObject doorOpen;
+	public GameObject door1cell;
+	public GameObject door2cell;
+	public GridCell door1Script;
+	public GridCell door2Script;
+
+	public GameObject exDoor1;
+	public GameObject exDoor2;
+
+	public DoorScript exitDoor1Script;
+	public DoorScript exitDoor2Script;
+
+	public GameObject tutorialTriggerA;
+	public GameObject tutorialTriggerB;
+
+	public GameObject exitMarkerA;
+	public GameObject exitMarkerB;
+
+	public GameObject trig1;
+
+	public bool exitOpen;
+
+	public bool scenarioWon;
+
+	public GameObject failObjPanel;
+
+	[HideInInspector] public allscripts scripts;
+	[HideInInspector] public GameObject AllScripts;
+
+public void Awake() {
+		AllScripts = GameObject.Find ("AllScripts");
+		scripts = AllScripts.GetComponentInChildren<allscripts> ();
+
+		door1Script = door1cell.GetComponentInChildren<GridCell> ();
+		door2Script = door2cell.GetComponentInChildren<GridCell> ();
+
+		exitDoor1Script = exDoor1.GetComponentInChildren<DoorScript> ();
+		exitDoor2Script = exDoor2.GetComponentInChildren<DoorScript> ();
+
+	}
+
+	public void Start () {
+
+		scenarioWon = false;
+
+		// Starts with no coal, 100 health and 25 energy.
+		scripts.sim.pCoal = 0;
+		scripts.sim.pHealth = 100;
+		scripts.sim.pEnergy = 25;
+		}
+
+	public void Update () {
+	
+		if (scripts.sim.mapinit) {
+			Scenario ();
+		}
+		}
+
+	public void Scenario(){
+
+		// ------------- Door Opening ------------- \\ 
+
+		if (!exitOpen) {
+			// exitOpen limits the exit message to the first frame a door reports open.
+			if (exitDoor1Script.open || exitDoor2Script.open) {
+				exitOpen = true;
+				OpenExit ();
+				}
+		}
+
+		// ----------- EXIT & LOSE OBJ -------------- \\
+
+		if (!scenarioWon) {
+			if (scripts.sim.playerObject.transform.position == exitMarkerA.transform.position || scripts.sim.playerObject.transform.position == exitMarkerB.transform.position) {
+				// Standing on the exit with two or more torches wins; with fewer, FailObj starts
+				// instead.
+				if (scripts.sim.torchesLit >= 2) {
+					scripts.sim.simReady = false;
+					scenarioWon = true;
+					int x1 = -5;
+					Vector3 pos101 = exitMarkerA.transform.position;
+					pos101.y = x1;
+					exitMarkerA.transform.position = pos101;
+					int x2 = -5;
+					Vector3 pos102 = exitMarkerB.transform.position;
+					pos102.y = x2;
+					exitMarkerB.transform.position = pos102;
+
+					scripts.MapMan.m6Locked = false;
+					scripts.MapMan.ManageLocked ();
+
+					// Door cells become walkable only after the win.
+					door1Script.isWall = false;
+					door1Script.tag = "cell";
+
+					door2Script.isWall = false;
+					door2Script.tag = "cell";
+
+					StartCoroutine (scripts.sim.MapS.Win ());	
+				}
+				// Nothing latches this branch, so FailObj starts again on every frame the player
+				// stays on the exit.
+				if (scripts.sim.torchesLit < 2) {
+					StartCoroutine (scripts.sim.MapS.FailObj ());
+				}
+			}
+		} 
+		if (scenarioWon) {
+			scripts.MapMan.ManageStars ();
+		}
+	}
+
+	public void BadObj(){
+	}
+
+	/// <summary>
+	/// Only shows the message; the doors' own scripts handle passage.
+	/// </summary>
+	public void OpenExit(){
+		StartCoroutine (scripts.InterfaceHub.ExitMessage ());
+	}
+
+	public void SenStarsRule(){
+
+		scripts.InterfaceHub.ls1.SetActive (false);
+		scripts.InterfaceHub.ls2.SetActive (false);
+		scripts.InterfaceHub.ls3.SetActive (false);
+
+		// Each star lights when points meet its threshold.
+		if (scripts.sim.points >= scripts.MapMan.m5star1val) {
+			scripts.InterfaceHub.ls1.SetActive (true);
+		}
+		if (scripts.sim.points >= scripts.MapMan.m5star2val) {
+			scripts.InterfaceHub.ls2.SetActive (true);
+		}
+		if (scripts.sim.points >= scripts.MapMan.m5star3val) {
+			scripts.InterfaceHub.ls3.SetActive (true);
+		}
+	}
+
+	public void ScenHS(){
+		// Only a strictly higher score is stored.
+		if (scripts.sim.points > scripts.MapMan.m5HS) {
+			scripts.MapMan.m5HS = scripts.sim.points;
+			scripts.MapMan.TotalmScores ();
+		}
+	}
+
+	public void ResetScenario(){
+		showT1 = false;
+		showT2 = false;
+		showT3 = false;
+		showT4 = false;
+		tut1.SetActive (false);
+		tut2.SetActive (false);
+		tut3.SetActive (false);
+		tut4.SetActive (false);
+		print ("scenario tut reset");
+	}
+
+	public void Tut2(){
+		scripts.sim.simReady = false;
+		tut2.SetActive (true);
+	}
+
+	public void Tut3(){
+		scripts.sim.simReady = false;
+		tut3.SetActive (true);
+	}
+
+	public IEnumerator Tut4(){
+		scripts.sim.simReady = false;
+		yield return new WaitForSeconds(0.5f);
+		tut4.SetActive (true);
+	}
+
+	public void TutResume(){
+			scripts.sim.simReady = true;
+			tut2.SetActive (false);
+			tut3.SetActive (false);
+			tut4.SetActive (false);
+
+		// Also hides the failed-objective panel so play can resume after a failure.
+		failObjPanel.SetActive (false);
+	
+	}
+}
