@@ -1,0 +1,176 @@
+using UnityEngine;
+using static Example.Parts;
+
+namespace Example
+{
+	/// <summary>
+	/// The six level scenes. Layout letters (the README has the full legend): # wall, . floor,
+	/// S start, E exit, d scenario exit door, t tutorial trigger, T coal torch, W wall torch,
+	/// K key, L loot, C chest, B barrel, X breakable wall, D locked door, ^ spikes, s saw trap,
+	/// o old saw trap, w cobweb, G ghost, Z zombie.
+	/// </summary>
+	public static class Levels
+	{
+		public static void Register()
+		{
+			Engine.RegisterScene("map01", Map01);
+			Engine.RegisterScene("map02", Map02);
+			Engine.RegisterScene("map03", Map03);
+			Engine.RegisterScene("map04", Map04);
+			Engine.RegisterScene("map05", Map05);
+			Engine.RegisterScene("map06", Map06);
+		}
+
+		// The tutorial: the torch beside the start, then the door to the exits.
+		static void Map01()
+		{
+			var lv = new LevelBuilder("map01", 2,
+				"#######",
+				"#Edd..#",
+				"#E###.#",
+				"#TS.L.#",
+				"#######");
+			lv.CellAt(1, 1).GetComponent<GridCell>().staged = true;
+			var sc = lv.map.gameObject.AddComponent<map01_Scenario>();
+			lv.Panels(sc.TutResume);
+			sc.torch = lv.Find<coalTorch>(1, 1).gameObject;
+			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];
+			var door = lv.ExitDoor();
+			sc.doorClosed = door.closed; sc.doorOpen = door.open; sc.door1cell = door.cell1; sc.door2cell = door.cell2;
+			sc.EX1 = lv.Marker("ExitMarker", (1, 3));
+			sc.EX2 = lv.Marker("ExitMarker", (1, 2));
+			lv.Mover(5, 2);
+			lv.Blink(3, 1);
+			lv.Variant(1, 3, -2);
+			lv.Variant(2, 1, -1);
+		}
+
+		// Trigger tiles; exactly three lit torches open the exit.
+		static void Map02()
+		{
+			var lv = new LevelBuilder("map02", 3,
+				"#######",
+				"#T.t.T#",
+				"#EdSW.#",
+				"###T.t#",
+				"#######");
+			var sc = lv.map.gameObject.AddComponent<map02_Scenario>();
+			lv.Panels(sc.TutResume);
+			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];
+			var door = lv.ExitDoor();
+			sc.doorClosed = door.closed; sc.doorOpen = door.open; sc.door1cell = door.cell1; sc.door2cell = door.cell2;
+			sc.tutorialTriggerA = lv.Marker("Trigger", (3, 3));
+			sc.tutorialTriggerB = lv.Marker("Trigger", (5, 1));
+			sc.exitMarkerA = lv.Marker("ExitMarker", (1, 2));
+			sc.exitMarkerB = lv.Marker("ExitMarker", (1, 2));
+			lv.Variant(5, 1, 0);
+		}
+
+		// Two lit torches; a chest of coal and a breakable wall on the way.
+		static void Map03()
+		{
+			var lv = new LevelBuilder("map03", 1,
+				"#######",
+				"#T.C..#",
+				"#.S.X.#",
+				"#Ed#T.#",
+				"#######");
+			chest ch = lv.Find<chest>(3, 3);
+			ch.lootSit = 3;
+			ch.lootVal = 3;
+			var sc = lv.map.gameObject.AddComponent<map03_Scenario>();
+			lv.Panels(sc.TutResume);
+			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];
+			var door = lv.ExitDoor();
+			sc.doorClosed = door.closed; sc.doorOpen = door.open; sc.door1cell = door.cell1; sc.door2cell = door.cell2;
+			sc.tutorialTriggerA = lv.Marker("Trigger", (5, 3));
+			sc.tutorialTriggerB = sc.tutorialTriggerA;
+			sc.exitMarkerA = lv.Marker("ExitMarker", (1, 1));
+			sc.exitMarkerB = sc.exitMarkerA;
+			lv.Variant(5, 3, 1);
+		}
+
+		// Two lit torches and key 3; a ghost and a hidden door.
+		static void Map04()
+		{
+			var lv = new LevelBuilder("map04", 1,
+				"#######",
+				"#T.K.G#",
+				"#.S...#",
+				"#Ed#.T#",
+				"#######");
+			lv.Find<KeyPickup>(3, 3).keyType = 3;
+			lv.HiddenDoor(4, 2, 3, 2);
+			var sc = lv.map.gameObject.AddComponent<map04_Scenario>();
+			lv.Panels(sc.TutResume);
+			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];
+			var door = lv.ExitDoor();
+			sc.doorClosed = door.closed; sc.doorOpen = door.open; sc.door1cell = door.cell1; sc.door2cell = door.cell2;
+			sc.tutorialTriggerA = lv.Marker("Trigger", (5, 2));
+			sc.tutorialTriggerB = sc.tutorialTriggerA;
+			sc.exitMarkerA = lv.Marker("ExitMarker", (1, 1));
+			sc.exitMarkerB = sc.exitMarkerA;
+			sc.trig1 = sc.tutorialTriggerA;
+		}
+
+		// A locked exit door and its key; two torches to win; a manual and an auto saw.
+		static void Map05()
+		{
+			var lv = new LevelBuilder("map05", 1,
+				"#########",
+				"#T.K....#",
+				"#.S..s..#",
+				"##D#Ts..#",
+				"##E######");
+			lv.Find<SawTrap>(5, 1).auto = true;
+			var sc = lv.map.gameObject.AddComponent<map05_Scenario>();
+			lv.Panels(sc.TutResume);
+			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];
+			sc.failObjPanel = lv.failObjPanel;
+			sc.doorClosed = Shown("Unused", lv.level);
+			sc.doorOpen = sc.doorClosed;
+			sc.door1cell = lv.CellAt(2, 1);
+			sc.door2cell = sc.door1cell;
+			sc.exDoor1 = lv.Find<DoorScript>(2, 1).gameObject;
+			sc.exDoor2 = sc.exDoor1;
+			sc.tutorialTriggerA = lv.Marker("Trigger", (7, 3));
+			sc.tutorialTriggerB = sc.tutorialTriggerA;
+			sc.trig1 = sc.tutorialTriggerA;
+			sc.exitMarkerA = lv.Marker("ExitMarker", (2, 0));
+			sc.exitMarkerB = sc.exitMarkerA;
+		}
+
+		// The big one: a chest holding key 2 for the exit door, two torches, a barrel, loot,
+		// spikes, the old saw, a cobweb and a zombie.
+		static void Map06()
+		{
+			var lv = new LevelBuilder("map06", 4,
+				"###########",
+				"#w..^.^.Z.#",
+				"#.#C#.#T#.#",
+				"#L...S...B#",
+				"###T#.###o#",
+				"#####D###.#",
+				"#####E###L#");
+			chest ch = lv.Find<chest>(3, 4);
+			ch.lootSit = 1002;
+			ch.lootVal = 0;
+			lv.Find<DoorScript>(5, 1).lockType = 2;
+			lv.Find<spikes>(4, 5).auto = true;
+			lv.Find<loot>(1, 3).lootType = 2;
+			lv.Find<loot>(9, 0).lootType = 1;
+			lv.Find<saw_oldbackup>(9, 2).direction = 1;
+			var sc = lv.map.gameObject.AddComponent<map06_Scenario>();
+			lv.Panels(sc.TutResume);
+			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];
+			sc.failObjPanel = lv.failObjPanel;
+			sc.exDoor1 = lv.Find<DoorScript>(5, 1).gameObject;
+			sc.exDoor2 = sc.exDoor1;
+			sc.tutorialTriggerA = lv.Marker("Trigger", (9, 5));
+			sc.tutorialTriggerB = sc.tutorialTriggerA;
+			sc.trig1 = sc.tutorialTriggerA;
+			sc.exitMarkerA = lv.Marker("ExitMarker", (5, 0));
+			sc.exitMarkerB = sc.exitMarkerA;
+		}
+	}
+}
