@@ -71,8 +71,8 @@ namespace Example
 					break;
 				case "click":
 				{
-					GameObject go = GameObject.Find(arg);
-					if (!Engine.ClickButton(go?.GetComponentInChildren<Button>())) return "nothing to click: " + arg + "\n" + Screen();
+					Button button = GameObject.Find(arg)?.GetComponentInChildren<Button>();
+					if (!Engine.ClickButton(button)) return (button == null ? "no button: " : "button not enabled: ") + arg + "\n" + Screen();
 					Run(1);
 					break;
 				}
@@ -160,6 +160,8 @@ namespace Example
 				for (int i = 1; i <= 4; i++) if (On(GameObject.Find("Tut" + i))) showing.Add("tutorial " + i);
 			}
 			if (hub.Lsounds.menuMusic.GetComponent<AudioSource>().isPlaying) showing.Add("music");
+			AudioSource zoom = hub.Lsounds.zoomClkSndObj.GetComponent<AudioSource>();
+			if (zoom.timesPlayed > 0) showing.Add("zoom clicks " + zoom.timesPlayed);
 			line.Append(" | showing: " + string.Join(", ", showing));
 			if (sim.map != null && LevelBuilder.Current != null) line.Append("\n" + TextMap(sim));
 			return line.ToString();

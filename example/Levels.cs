@@ -83,8 +83,6 @@ namespace Example
 			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];
 			var door = lv.ExitDoor();
 			sc.doorClosed = door.closed; sc.doorOpen = door.open; sc.door1cell = door.cell1; sc.door2cell = door.cell2;
-			sc.tutorialTriggerA = lv.Marker("Trigger", (5, 3));
-			sc.tutorialTriggerB = sc.tutorialTriggerA;
 			sc.exitMarkerA = lv.Marker("ExitMarker", (1, 1));
 			sc.exitMarkerB = sc.exitMarkerA;
 			lv.Variant(5, 3, 1);
@@ -106,11 +104,8 @@ namespace Example
 			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];
 			var door = lv.ExitDoor();
 			sc.doorClosed = door.closed; sc.doorOpen = door.open; sc.door1cell = door.cell1; sc.door2cell = door.cell2;
-			sc.tutorialTriggerA = lv.Marker("Trigger", (5, 2));
-			sc.tutorialTriggerB = sc.tutorialTriggerA;
 			sc.exitMarkerA = lv.Marker("ExitMarker", (1, 1));
 			sc.exitMarkerB = sc.exitMarkerA;
-			sc.trig1 = sc.tutorialTriggerA;
 		}
 
 		// A locked exit door and its key; two torches to win; a manual and an auto saw.
@@ -133,9 +128,6 @@ namespace Example
 			sc.door2cell = sc.door1cell;
 			sc.exDoor1 = lv.Find<DoorScript>(2, 1).gameObject;
 			sc.exDoor2 = sc.exDoor1;
-			sc.tutorialTriggerA = lv.Marker("Trigger", (7, 3));
-			sc.tutorialTriggerB = sc.tutorialTriggerA;
-			sc.trig1 = sc.tutorialTriggerA;
 			sc.exitMarkerA = lv.Marker("ExitMarker", (2, 0));
 			sc.exitMarkerB = sc.exitMarkerA;
 		}
@@ -166,9 +158,6 @@ namespace Example
 			sc.failObjPanel = lv.failObjPanel;
 			sc.exDoor1 = lv.Find<DoorScript>(5, 1).gameObject;
 			sc.exDoor2 = sc.exDoor1;
-			sc.tutorialTriggerA = lv.Marker("Trigger", (9, 5));
-			sc.tutorialTriggerB = sc.tutorialTriggerA;
-			sc.trig1 = sc.tutorialTriggerA;
 			sc.exitMarkerA = lv.Marker("ExitMarker", (5, 0));
 			sc.exitMarkerB = sc.exitMarkerA;
 		}

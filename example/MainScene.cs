@@ -216,6 +216,7 @@ namespace Example
 			mm.m6s1 = stars[15]; mm.m6s2 = stars[16]; mm.m6s3 = stars[17];
 			mm.m7s1 = stars[18]; mm.m7s2 = stars[19]; mm.m7s3 = stars[20];
 			mm.m8s1 = stars[21]; mm.m8s2 = stars[22]; mm.m8s3 = stars[23];
+			mm.levelToLoad = "map01";
 			mm.m1SceneName = "map01"; mm.m2SceneName = "map02"; mm.m3SceneName = "map03";
 			mm.m4SceneName = "map04"; mm.m5SceneName = "map05"; mm.m6SceneName = "map06";
 			mm.m2Locked = mm.m3Locked = mm.m4Locked = mm.m5Locked = mm.m6Locked = mm.m7Locked = mm.m8Locked = true;

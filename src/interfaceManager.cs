@@ -411,6 +411,7 @@ public class interfaceManager : MonoBehaviour
 		AS.sim.westCell = null;
 		AS.sim.playerCell = null;
 		AS.sim.touchedCell = null;
+		AS.sim.walled = false;
 		AS.ET = null;
 		AS.CCM = null;
 		AS.theComb = null;
@@ -475,6 +476,7 @@ public class interfaceManager : MonoBehaviour
 		AS.sim.westCell = null;
 		AS.sim.playerCell = null;
 		AS.sim.touchedCell = null;
+		AS.sim.walled = false;
 		AS.ET = null;
 		AS.CCM = null;
 		AS.theComb = null;

@@ -44,6 +44,7 @@ public class map : MonoBehaviour {
 		if (AllScripts != null) {
 			AS = AllScripts.GetComponentInChildren<allscripts> ();
 			AS.InterfaceHub.GameHUD.SetActive (false);
+			AS.ET = enemyCont;
 		}
 	}
 	public virtual IEnumerator  Start (){

@@ -115,7 +115,7 @@ namespace UnityEngine
 
 		static void Load(string name)
 		{
-			if (!scenes.TryGetValue(name, out Action build))
+			if (name == null || !scenes.TryGetValue(name, out Action build))
 			{
 				Debug.LogError("Scene '" + name + "' couldn't be loaded: it is not registered.");
 				return;
