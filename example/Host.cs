@@ -140,6 +140,9 @@ namespace Example
 				line.Append(" cell " + Mathf.RoundToInt(p.x) + "," + Mathf.RoundToInt(p.z) + " facing " + sim.charDir + " look " + sim.lookDir);
 				line.Append(" | health " + Num(sim.pHealth) + " energy " + Num(sim.pEnergy) + " coal " + Num(sim.pCoal) + " points " + Num(sim.points) + " torches " + sim.torchesLit);
 				line.Append(" keys " + Keys(hub.KeyHandler) + " | steps " + sim.stepsTaken + " actions " + Num(sim.actions));
+				cameraControl cam = hub.camD;
+				line.Append(" | camera " + Mathf.RoundToInt(cam.pivot.transform.localEulerAngles.y) + (cam.topCam ? " top" : "")
+					+ (UnityEngine.Camera.main != null && UnityEngine.Camera.main.orthographic ? " ortho" : ""));
 			}
 			(GameObject go, string label)[] panels =
 			{

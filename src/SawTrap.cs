@@ -237,13 +237,13 @@ public class SawTrap : MonoBehaviour
 		bool r = true;
 		autoing = true;
 		yield return new WaitForSeconds(autoDly);
-		// autoing is cleared only when the cell is revealed. Until then, auto mode stops
-		// restarting this timer.
+		// autoing is cleared after each wait, so the timer restarts and runs the saw once the
+		// cell is revealed.
 		if (Application.isPlaying && CellScript.revealed == r)
 		{
 			StartCoroutine(EnemyTurn());
-			autoing = false;
 		}
+		autoing = false;
 	}
 
 	public virtual void ChkDepStatus()

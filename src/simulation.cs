@@ -309,6 +309,7 @@ public class simulation : MonoBehaviour
 			DebugOptimize();
 			if(!enemyTurn)
 				GetUserInput();
+			HandleMouseInput();
 
 			// enemyMoved makes sure only one DoEnemyTurn coroutine starts per enemy turn.
 			// DoEnemyTurn clears both flags once it has finished.

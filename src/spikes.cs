@@ -73,8 +73,8 @@ public void Update () {
           								StartCoroutine(ChkForPlayer());
           }
 
-		// autoing keeps a single AutoTurn running; it is cleared only when the cell is revealed,
-		// so unrevealed traps stall after one wait.
+		// autoing keeps a single AutoTurn running; it is cleared after each wait, so an unrevealed
+		// trap checks again until its cell is revealed.
 		if(auto && !autoing && Application.isPlaying && AS.sim.simReady){
 
             		StartCoroutine(AutoTurn());
@@ -115,8 +115,8 @@ public IEnumerator AutoTurn(){
            				// States run 0..states and then wrap, e.g. with states=2: 0,1,2,0.
            				if(cycleState > states){cycleState = 0;}
             			SetPosition();
-            			autoing = false;
             	}
+				autoing = false;
 }
 
 
