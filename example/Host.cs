@@ -208,9 +208,9 @@ namespace Example
 			Put<BreakableWall>(t => t.broken ? ' ' : 'X');
 			Put<chest>(t => t.open ? 'c' : 'C');
 			Put<DoorScript>(t => t.open ? '/' : 'D');
-			Put<coalTorch>(t => t.isLit ? '*' : 'T');
+			Put<coalTorch>(t => t.isLit || t.litGeo.activeSelf ? '*' : 'T');
 			Put<torch>(t => t.isLit || t.litGeo.activeSelf ? '*' : 'W');
-			Put<Transform>(t => t.position.y < -1 ? ' ' : t.name == "ExitMarker" ? 'E' : t.name == "Trigger" ? 't' : ' ');
+			Put<Transform>(t => t.position.y < -1 ? ' ' : t.name == "ExitMarker" ? 'E' : t.name == "Trigger" ? 't' : t.name == "ExitDoorClosed" ? 'd' : ' ');
 			Put<ghost>(t => 'G');
 			Put<zombie>(t => 'Z');
 			Put<spider>(t => 's');

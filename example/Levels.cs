@@ -21,16 +21,19 @@ namespace Example
 			Engine.RegisterScene("map06", Map06);
 		}
 
-		// The tutorial: the torch beside the start, then the door to the exits.
+		// The tutorial: the torch beside the start, then the door to the exits; two torches that
+		// are always lit.
 		static void Map01()
 		{
 			var lv = new LevelBuilder("map01", 2,
 				"#######",
-				"#Edd..#",
-				"#E###.#",
+				"#Edd.W#",
+				"#E###.T",
 				"#TS.L.#",
 				"#######");
 			lv.CellAt(1, 1).GetComponent<GridCell>().staged = true;
+			lv.Find<torch>(5, 3).alwaysLit = true;
+			lv.Find<coalTorch>(6, 2).alwaysLit = true;
 			var sc = lv.map.gameObject.AddComponent<map01_Scenario>();
 			lv.Panels(sc.TutResume);
 			sc.torch = lv.Find<coalTorch>(1, 1).gameObject;
@@ -66,7 +69,7 @@ namespace Example
 			lv.Variant(5, 1, 0);
 		}
 
-		// Two lit torches; a chest of coal and a breakable wall on the way.
+		// Two lit torches that need three coal each; a chest of coal and a breakable wall.
 		static void Map03()
 		{
 			var lv = new LevelBuilder("map03", 1,
@@ -78,6 +81,9 @@ namespace Example
 			chest ch = lv.Find<chest>(3, 3);
 			ch.lootSit = 3;
 			ch.lootVal = 3;
+			ch.revealBehind = true;
+			lv.Find<coalTorch>(1, 3).coalReq = 3;
+			lv.Find<coalTorch>(4, 1).coalReq = 3;
 			var sc = lv.map.gameObject.AddComponent<map03_Scenario>();
 			lv.Panels(sc.TutResume);
 			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];
@@ -88,16 +94,21 @@ namespace Example
 			lv.Variant(5, 3, 1);
 		}
 
-		// Two lit torches and key 3; a ghost and a hidden door.
+		// Two lit torches and key 3 or 4; a chest locked with key 3, a ghost and a hidden door.
 		static void Map04()
 		{
 			var lv = new LevelBuilder("map04", 1,
 				"#######",
-				"#T.K.G#",
+				"#T.KKG#",
 				"#.S...#",
-				"#Ed#.T#",
+				"#EdC.T#",
 				"#######");
 			lv.Find<KeyPickup>(3, 3).keyType = 3;
+			lv.Find<KeyPickup>(4, 3).keyType = 4;
+			chest ch = lv.Find<chest>(3, 1);
+			ch.locked = true;
+			ch.lockType = 3;
+			ch.lootSit = 1;
 			lv.HiddenDoor(4, 2, 3, 2);
 			var sc = lv.map.gameObject.AddComponent<map04_Scenario>();
 			lv.Panels(sc.TutResume);
@@ -132,14 +143,14 @@ namespace Example
 			sc.exitMarkerB = sc.exitMarkerA;
 		}
 
-		// The big one: a chest holding key 2 for the exit door, two torches, a barrel, loot,
-		// spikes, the old saw, a cobweb and a zombie.
+		// The big one: a chest holding key 2 for the exit door, two torches, a chest of health
+		// beside the spikes, a barrel, loot, the old saw, a cobweb and a zombie.
 		static void Map06()
 		{
 			var lv = new LevelBuilder("map06", 4,
 				"###########",
-				"#w..^.^.Z.#",
-				"#.#C#.#T#.#",
+				"#w..^.^#Z.#",
+				"#.#CC.#T#.#",
 				"#L...S...B#",
 				"###T#.###o#",
 				"#####D###.#",
@@ -147,6 +158,7 @@ namespace Example
 			chest ch = lv.Find<chest>(3, 4);
 			ch.lootSit = 1002;
 			ch.lootVal = 0;
+			lv.Find<chest>(4, 4).lootSit = 2;
 			lv.Find<DoorScript>(5, 1).lockType = 2;
 			lv.Find<spikes>(4, 5).auto = true;
 			lv.Find<loot>(1, 3).lootType = 2;

@@ -222,7 +222,7 @@ public class torch : MonoBehaviour{
 				if(Wdepend == iswitch && Wds.cellState == 1 ||   Wdepend == iswitch && Wds.cellState == 2){
 				TCS.lightOn = true;
 				LightUp();
-				hasLit = true;
+				TCS.hasLit = true;
 				Wds.hasLit = true;
 				}
 			}
