@@ -71,7 +71,7 @@ namespace Example
 		public GameObject One(char c) => Mark(c, All(c)[0]);
 
 		// Cells the player can stand on; the others are walls, or hold a wall-like thing.
-		public static bool Walkable(char c) => "# TCBXDd".IndexOf(c) < 0;
+		public static bool Walkable(char c) => "# TCBXDdw".IndexOf(c) < 0;
 
 		GameObject Cell(int x, int z, char c)
 		{
@@ -87,7 +87,8 @@ namespace Example
 			BoxCollider box = collider.AddComponent<BoxCollider>();
 			box.center = new Vector3(0, 1, 0);
 			box.size = new Vector3(1, 2, 1);
-			// Chests, barrels, doors and breakable walls leave their cell a wall in the saved scene.
+			// Chests, barrels, doors, webs and breakable walls leave their cell a wall in the saved
+			// scene.
 			grid.isWall = !Walkable(c);
 			grid.isStartCell = c == 'S';
 			return cell;
@@ -206,8 +207,8 @@ namespace Example
 					saw.width = 4;
 					saw.gapwidth = 1;
 					saw.aGap = true;
-					saw.direction = Direction(x, z);
-					saw.sawGeo = Shown("blade", saw.gameObject, active: false);
+					saw.autoDly = 1;
+					saw.sawGeo = Shown("blade", saw.gameObject, 0, -1, 0, active: false);
 					saw.sawGeo.AddComponent<Animation>();
 					saw.sawgap = Shown("gap", saw.gameObject, active: false);
 					saw.cutSound = Sound("cutSound", saw.gameObject);
@@ -219,8 +220,7 @@ namespace Example
 					saw_oldbackup saw = Obj("OldSaw", enemies, x, 0, z).AddComponent<saw_oldbackup>();
 					saw.width = 4;
 					saw.gapwidth = 1;
-					saw.direction = Direction(x, z);
-					saw.sawGeo = Shown("blade", saw.gameObject, active: false);
+					saw.sawGeo = Shown("blade", saw.gameObject, 0, -1, 0, active: false);
 					saw.sawGeo.AddComponent<Animation>();
 					saw.sawgap = Shown("gap", saw.gameObject, active: false);
 					saw.cutSound = Sound("cutSound", saw.gameObject);
@@ -271,15 +271,6 @@ namespace Example
 					break;
 				}
 			}
-		}
-
-		// A saw runs along the first side with three open cells in a row.
-		int Direction(int x, int z)
-		{
-			int[,] step = { { 0, 1 }, { 1, 0 }, { 0, -1 }, { -1, 0 } };
-			for (int d = 0; d < 4; d++)
-				if (At(x + 3 * step[d, 0], z + 3 * step[d, 1]) != ' ' && At(x + step[d, 0], z + step[d, 1]) != '#') return d + 1;
-			return 1;
 		}
 
 		public static void Key(GameObject go, int type)

@@ -129,6 +129,8 @@ namespace Example
 				"##D#Ts..#",
 				"##E######");
 			lv.Find<SawTrap>(5, 1).auto = true;
+			lv.Find<SawTrap>(5, 1).direction = 2;
+			lv.Find<SawTrap>(5, 2).direction = 2;
 			var sc = lv.map.gameObject.AddComponent<map05_Scenario>();
 			lv.Panels(sc.TutResume);
 			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];

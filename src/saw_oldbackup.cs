@@ -96,12 +96,12 @@ public class saw_oldbackup : MonoBehaviour
             newxz = cellZ + 2;
             findName = cellX + "x_y" + newxz;
             Cdep2 = GameObject.Find(findName);
-           DependantCell2 = Cdep1.GetComponentInChildren<GridCell>();
+           DependantCell2 = Cdep2.GetComponentInChildren<GridCell>();
              
             newxz = cellZ + 3;
             findName = cellX + "x_y" + newxz;
             Cdep3 = GameObject.Find(findName);
-           DependantCell3 = Cdep1.GetComponentInChildren<GridCell>();
+           DependantCell3 = Cdep3.GetComponentInChildren<GridCell>();
         } else {
         if (r == 2) {
             newxz = cellX + 1;
