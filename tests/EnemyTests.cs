@@ -154,5 +154,24 @@ namespace Tests
 			Assert.Equal("cell", cell.tag);
 			Assert.Equal(enemies, p.Sim.enemiesInPlay);
 		}
+
+		[Fact]
+		public void SpiderFacedOnItsWebTakesTheWebWithIt()
+		{
+			using var p = new Play();
+			p.Open(6);
+			cobweb web = p.One<cobweb>();
+			p.Do("LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow", "UpArrow", "UpArrow", "DownArrow");
+			p.Do("RightArrow", "RightArrow", "RightArrow", "RightArrow", "UpArrow", "UpArrow", "LeftArrow", "LeftArrow", "LeftArrow");
+			spider s = p.One<spider>();
+			Assert.Equal(new Vector3(1, 0, 5), s.transform.position);
+			Assert.True(p.Showing("smash prompt"));
+			p.Do("Space");
+			Assert.True(web == null && s == null);
+			Assert.Equal("cell", p.Cell(1, 5).tag);
+			Assert.False(p.Cell(1, 5).isWall);
+			p.Do("LeftArrow");
+			Assert.Equal((1, 5), p.Player);
+		}
 	}
 }
