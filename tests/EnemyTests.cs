@@ -120,6 +120,8 @@ namespace Tests
 			Vector3 start = z.transform.position;
 			p.Do("RightArrow", "RightArrow", "RightArrow", "RightArrow", "Space", "RightArrow");
 			Assert.True(z.transform.position != start);
+			p.Do("Space");
+			Assert.True(z != null);
 			p.Do("UpArrow");
 			Assert.True(p.Showing("smash prompt"));
 			GameObject cell = z.myCell;

@@ -64,6 +64,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void EveryMapOpensFromItsButtonOnceUnlockedAndArrowsMoveInIt()
+		{
+			using var p = new Play();
+			p.Do("click:Mbutton1", "Space", "click:TutOK", "RightArrow");
+			Assert.Equal((3, 1), p.Player);
+			Assert.Equal(2, p.Cell(3, 1).cellState);
+			p.Do("click:TutOK");
+			for (int map = 2; map <= 6; map++)
+			{
+				p.Do("click:PauseButton", "click:PauseQuit", "L+Alpha" + map, "click:Mbutton" + map, "Space");
+				Assert.Equal("map0" + map, Engine.sceneName);
+				Assert.True(p.Sim.mapinit && p.Sim.simReady);
+			}
+		}
+
+		[Fact]
 		public void ResetRelocksAndZeroesScoresInMemoryAndInPrefsAcrossARestart()
 		{
 			string file = Seeded("m2lock\ti 1", "m3lock\ti 1", "m1score\tf 9000", "m3score\tf 2500", "ScoreTotal\tf 11500");
