@@ -23,8 +23,8 @@ namespace Example
 		public readonly GameObject enemies;
 		readonly GameObject matrix;
 		readonly Dictionary<(int, int), GameObject> cells = new Dictionary<(int, int), GameObject>();
-		public GameObject[] tuts = new GameObject[4];
-		public GameObject failObjPanel;
+		readonly GameObject[] tuts = new GameObject[4];
+		GameObject failObjPanel;
 
 		public LevelBuilder(string name, int startDir, params string[] layout)
 		{
@@ -68,8 +68,6 @@ namespace Example
 			return found;
 		}
 
-		public GameObject One(char c) => Mark(c, All(c)[0]);
-
 		// Cells the player can stand on; the others are walls, or hold a wall-like thing.
 		public static bool Walkable(char c) => "# TCBXDdw".IndexOf(c) < 0;
 
@@ -108,14 +106,8 @@ namespace Example
 				{
 					coalTorch t = Obj("CoalTorch", level, x, 0, z).AddComponent<coalTorch>();
 					t.coalReq = 2;
-					t.Ndepend = s[0]; t.Edepend = s[1]; t.Sdepend = s[2]; t.Wdepend = s[3];
-					t.unlitGeo = Shown("unlit", t.gameObject);
-					t.litGeo = Shown("lit", t.gameObject, active: false);
-					t.myLight = Obj("light", t.gameObject);
-					t.myLight.AddComponent<Light>();
-					t.mount = Shown("mount", t.gameObject);
-					t.lightSound = Sound("lightSound", t.gameObject);
-					t.burnSound = Sound("burnSound", t.gameObject, loop: true);
+					Depends(t, s);
+					TorchParts(t);
 					break;
 				}
 				case 'W':
@@ -123,14 +115,8 @@ namespace Example
 					torch t = Obj("WallTorch", level, x, 0, z).AddComponent<torch>();
 					t.useUpdateLoop = true;
 					t.fuel = 1;
-					t.Ndepend = s[0]; t.Edepend = s[1]; t.Sdepend = s[2]; t.Wdepend = s[3];
-					t.unlitGeo = Shown("unlit", t.gameObject);
-					t.litGeo = Shown("lit", t.gameObject, active: false);
-					t.myLight = Obj("light", t.gameObject);
-					t.myLight.AddComponent<Light>();
-					t.mount = Shown("mount", t.gameObject);
-					t.lightSound = Sound("lightSound", t.gameObject);
-					t.burnSound = Sound("burnSound", t.gameObject, loop: true);
+					Depends(t, s);
+					TorchParts(t);
 					break;
 				}
 				case 'C':
@@ -138,7 +124,7 @@ namespace Example
 					GameObject go = Shown("Chest", level, x, 0, z);
 					go.AddComponent<Animation>();
 					chest ch = go.AddComponent<chest>();
-					ch.Ndepend = s[0]; ch.Edepend = s[1]; ch.Sdepend = s[2]; ch.Wdepend = s[3];
+					Depends(ch, s);
 					ch.lootSit = 2;
 					ch.lootVal = 20;
 					ch.LidObject = Shown("Lid", go);
@@ -154,7 +140,7 @@ namespace Example
 				{
 					barrel b = Shown("Barrel", level, x, 0, z).AddComponent<barrel>();
 					b.breakable = true;
-					b.Ndepend = s[0]; b.Edepend = s[1]; b.Sdepend = s[2]; b.Wdepend = s[3];
+					Depends(b, s);
 					b.lootSit = 1;
 					b.lootVal = 20;
 					b.breakFX = Prefab("BarrelBreak", go => go.AddComponent<BarrelBreakFX>());
@@ -164,7 +150,7 @@ namespace Example
 				{
 					BreakableWall w = Shown("BreakableWall", level, x, 0, z).AddComponent<BreakableWall>();
 					w.breakable = true;
-					w.Ndepend = s[0]; w.Edepend = s[1]; w.Sdepend = s[2]; w.Wdepend = s[3];
+					Depends(w, s);
 					w.lootSit = 3;
 					w.lootVal = 4;
 					w.myLoot = Prefab("WallLoot", go => Loot(go, 3));
@@ -204,34 +190,21 @@ namespace Example
 				case 's':
 				{
 					SawTrap saw = Obj("SawTrap", enemies, x, 0, z).AddComponent<SawTrap>();
-					saw.width = 4;
-					saw.gapwidth = 1;
 					saw.aGap = true;
 					saw.autoDly = 1;
-					saw.sawGeo = Shown("blade", saw.gameObject, 0, -1, 0, active: false);
-					saw.sawGeo.AddComponent<Animation>();
-					saw.sawgap = Shown("gap", saw.gameObject, active: false);
-					saw.cutSound = Sound("cutSound", saw.gameObject);
-					saw.cutFX = Obj("cutFX", saw.gameObject, active: false);
+					SawParts(saw);
 					break;
 				}
 				case 'o':
 				{
-					saw_oldbackup saw = Obj("OldSaw", enemies, x, 0, z).AddComponent<saw_oldbackup>();
-					saw.width = 4;
-					saw.gapwidth = 1;
-					saw.sawGeo = Shown("blade", saw.gameObject, 0, -1, 0, active: false);
-					saw.sawGeo.AddComponent<Animation>();
-					saw.sawgap = Shown("gap", saw.gameObject, active: false);
-					saw.cutSound = Sound("cutSound", saw.gameObject);
-					saw.cutFX = Obj("cutFX", saw.gameObject, active: false);
+					SawParts(Obj("OldSaw", enemies, x, 0, z).AddComponent<saw_oldbackup>());
 					break;
 				}
 				case 'w':
 				{
 					cobweb web = Obj("Cobweb", level, x, 0, z).AddComponent<cobweb>();
 					web.spiderType = 1;
-					web.Ndepend = s[0]; web.Edepend = s[1]; web.Sdepend = s[2]; web.Wdepend = s[3];
+					Depends(web, s);
 					web.myWeb = Shown("web", web.gameObject);
 					web.spawnFX = Prefab("spawnFX");
 					web.spawnSound = Prefab("spawnSound", go => go.AddComponent<AudioSource>());
@@ -273,6 +246,70 @@ namespace Example
 			}
 		}
 
+		static void Set(object target, string field, object value) => target.GetType().GetField(field).SetValue(target, value);
+
+		static void Depends(Component thing, bool[] sides)
+		{
+			Set(thing, "Ndepend", sides[0]);
+			Set(thing, "Edepend", sides[1]);
+			Set(thing, "Sdepend", sides[2]);
+			Set(thing, "Wdepend", sides[3]);
+		}
+
+		// A torch's art: unlit and lit geometry, its light, the mount and the sounds.
+		static void TorchParts(Component torch)
+		{
+			GameObject go = torch.gameObject;
+			Set(torch, "unlitGeo", Shown("unlit", go));
+			Set(torch, "litGeo", Shown("lit", go, active: false));
+			GameObject light = Obj("light", go);
+			light.AddComponent<Light>();
+			Set(torch, "myLight", light);
+			Set(torch, "mount", Shown("mount", go));
+			Set(torch, "lightSound", Sound("lightSound", go));
+			Set(torch, "burnSound", Sound("burnSound", go, loop: true));
+		}
+
+		// A saw over four cells: the blade waits below the floor until the saw switches on.
+		static void SawParts(Component saw)
+		{
+			GameObject go = saw.gameObject;
+			Set(saw, "width", 4);
+			Set(saw, "gapwidth", 1);
+			GameObject blade = Shown("blade", go, 0, -1, 0, active: false);
+			blade.AddComponent<Animation>();
+			Set(saw, "sawGeo", blade);
+			Set(saw, "sawgap", Shown("gap", go, active: false));
+			Set(saw, "cutSound", Sound("cutSound", go));
+			Set(saw, "cutFX", Obj("cutFX", go, active: false));
+		}
+
+		/// <summary>
+		/// Adds the level's scenario to the map object and sets what every scenario holds by the
+		/// same names: the tutorial panels, the objective-failed panel, the exit door and cells
+		/// ('d') and the exit markers ('E').
+		/// </summary>
+		public T Scenario<T>() where T : MonoBehaviour
+		{
+			T sc = map.gameObject.AddComponent<T>();
+			Panels((Action)Delegate.CreateDelegate(typeof(Action), sc, "TutResume"));
+			for (int i = 0; i < 4; i++) Set(sc, "tut" + (i + 1), tuts[i]);
+			if (typeof(T).GetField("failObjPanel") != null) Set(sc, "failObjPanel", failObjPanel);
+			List<(int x, int z)> d = All('d');
+			if (d.Count > 0)
+			{
+				Set(sc, "doorClosed", Shown("ExitDoorClosed", level, d[0].x, 0, d[0].z));
+				Set(sc, "doorOpen", Shown("ExitDoorOpen", level, d[0].x, 0, d[0].z, active: false));
+				Set(sc, "door1cell", CellAt(d[0].x, d[0].z));
+				Set(sc, "door2cell", CellAt(d[d.Count - 1].x, d[d.Count - 1].z));
+			}
+			List<(int x, int z)> e = All('E');
+			bool first = typeof(T).GetField("EX1") != null;
+			Set(sc, first ? "EX1" : "exitMarkerA", Marker("ExitMarker", e[0]));
+			Set(sc, first ? "EX2" : "exitMarkerB", Marker("ExitMarker", e[e.Count - 1]));
+			return sc;
+		}
+
 		public static void Key(GameObject go, int type)
 		{
 			KeyPickup key = go.AddComponent<KeyPickup>();
@@ -287,9 +324,6 @@ namespace Example
 			l.takeLootSound = Sound("takeLootSound", go, active: false);
 		}
 
-		// An object standing on a layout position, named for what the scenario uses it as.
-		GameObject Mark(char c, (int x, int z) at) => Obj(c == 'E' ? "ExitMarker" : c == 't' ? "Trigger" : "Marker", level, at.x, 0, at.z);
-
 		public GameObject Marker(string name, (int x, int z) at) => Obj(name, level, at.x, 0, at.z);
 
 		public T Find<T>(int x, int z) where T : Component
@@ -300,7 +334,7 @@ namespace Example
 		}
 
 		/// <summary>The level's panels; their buttons call the map and the scenario's TutResume.</summary>
-		public void Panels(Action tutResume)
+		void Panels(Action tutResume)
 		{
 			GameObject canvas = Obj("LevelCanvas", level);
 			map.canvas = canvas;
@@ -323,15 +357,6 @@ namespace Example
 				tuts[i] = Shown("Tut" + (i + 1), canvas, active: false);
 				Button("TutOK", tuts[i], tutResume);
 			}
-		}
-
-		/// <summary>The closed and open exit door of a scenario that opens its door cells.</summary>
-		public (GameObject closed, GameObject open, GameObject cell1, GameObject cell2) ExitDoor()
-		{
-			List<(int x, int z)> d = All('d');
-			GameObject closed = Shown("ExitDoorClosed", level, d[0].x, 0, d[0].z);
-			GameObject open = Shown("ExitDoorOpen", level, d[0].x, 0, d[0].z, active: false);
-			return (closed, open, CellAt(d[0].x, d[0].z), CellAt(d[d.Count - 1].x, d[d.Count - 1].z));
 		}
 
 		public void Mover(int x, int z)

@@ -1,13 +1,12 @@
 using UnityEngine;
-using static Example.Parts;
 
 namespace Example
 {
 	/// <summary>
 	/// The six level scenes. Layout letters (the README has the full legend): # wall, . floor,
-	/// S start, E exit, d scenario exit door, t tutorial trigger, T coal torch, W wall torch,
-	/// K key, L loot, C chest, B barrel, X breakable wall, D locked door, ^ spikes, s saw trap,
-	/// o old saw trap, w cobweb, G ghost, Z zombie.
+	/// S start, E exit, d scenario exit door, T coal torch, W wall torch, K key, L loot, C chest,
+	/// B barrel, X breakable wall, D locked door, ^ spikes, s saw trap, o old saw trap, w cobweb,
+	/// G ghost, Z zombie.
 	/// </summary>
 	public static class Levels
 	{
@@ -34,14 +33,7 @@ namespace Example
 			lv.CellAt(1, 1).GetComponent<GridCell>().staged = true;
 			lv.Find<torch>(5, 3).alwaysLit = true;
 			lv.Find<coalTorch>(6, 2).alwaysLit = true;
-			var sc = lv.map.gameObject.AddComponent<map01_Scenario>();
-			lv.Panels(sc.TutResume);
-			sc.torch = lv.Find<coalTorch>(1, 1).gameObject;
-			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];
-			var door = lv.ExitDoor();
-			sc.doorClosed = door.closed; sc.doorOpen = door.open; sc.door1cell = door.cell1; sc.door2cell = door.cell2;
-			sc.EX1 = lv.Marker("ExitMarker", (1, 3));
-			sc.EX2 = lv.Marker("ExitMarker", (1, 2));
+			lv.Scenario<map01_Scenario>().torch = lv.Find<coalTorch>(1, 1).gameObject;
 			lv.Mover(5, 2);
 			lv.Blink(3, 1);
 			lv.Variant(1, 3, -2);
@@ -57,15 +49,9 @@ namespace Example
 				"#EdSW.#",
 				"###T.t#",
 				"#######");
-			var sc = lv.map.gameObject.AddComponent<map02_Scenario>();
-			lv.Panels(sc.TutResume);
-			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];
-			var door = lv.ExitDoor();
-			sc.doorClosed = door.closed; sc.doorOpen = door.open; sc.door1cell = door.cell1; sc.door2cell = door.cell2;
+			var sc = lv.Scenario<map02_Scenario>();
 			sc.tutorialTriggerA = lv.Marker("Trigger", (3, 3));
 			sc.tutorialTriggerB = lv.Marker("Trigger", (5, 1));
-			sc.exitMarkerA = lv.Marker("ExitMarker", (1, 2));
-			sc.exitMarkerB = lv.Marker("ExitMarker", (1, 2));
 			lv.Variant(5, 1, 0);
 		}
 
@@ -84,13 +70,7 @@ namespace Example
 			ch.revealBehind = true;
 			lv.Find<coalTorch>(1, 3).coalReq = 3;
 			lv.Find<coalTorch>(4, 1).coalReq = 3;
-			var sc = lv.map.gameObject.AddComponent<map03_Scenario>();
-			lv.Panels(sc.TutResume);
-			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];
-			var door = lv.ExitDoor();
-			sc.doorClosed = door.closed; sc.doorOpen = door.open; sc.door1cell = door.cell1; sc.door2cell = door.cell2;
-			sc.exitMarkerA = lv.Marker("ExitMarker", (1, 1));
-			sc.exitMarkerB = sc.exitMarkerA;
+			lv.Scenario<map03_Scenario>();
 			lv.Variant(5, 3, 1);
 		}
 
@@ -110,13 +90,7 @@ namespace Example
 			ch.lockType = 3;
 			ch.lootSit = 1;
 			lv.HiddenDoor(4, 2, 3, 2);
-			var sc = lv.map.gameObject.AddComponent<map04_Scenario>();
-			lv.Panels(sc.TutResume);
-			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];
-			var door = lv.ExitDoor();
-			sc.doorClosed = door.closed; sc.doorOpen = door.open; sc.door1cell = door.cell1; sc.door2cell = door.cell2;
-			sc.exitMarkerA = lv.Marker("ExitMarker", (1, 1));
-			sc.exitMarkerB = sc.exitMarkerA;
+			lv.Scenario<map04_Scenario>();
 		}
 
 		// A locked exit door and its key; two torches to win; a manual and an auto saw.
@@ -128,21 +102,15 @@ namespace Example
 				"#.S..s..#",
 				"##D#Ts..#",
 				"##E######");
-			lv.Find<SawTrap>(5, 1).auto = true;
-			lv.Find<SawTrap>(5, 1).direction = 2;
 			lv.Find<SawTrap>(5, 2).direction = 2;
-			var sc = lv.map.gameObject.AddComponent<map05_Scenario>();
-			lv.Panels(sc.TutResume);
-			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];
-			sc.failObjPanel = lv.failObjPanel;
-			sc.doorClosed = Shown("Unused", lv.level);
-			sc.doorOpen = sc.doorClosed;
+			SawTrap auto = lv.Find<SawTrap>(5, 1);
+			auto.auto = true;
+			auto.direction = 2;
+			var sc = lv.Scenario<map05_Scenario>();
 			sc.door1cell = lv.CellAt(2, 1);
 			sc.door2cell = sc.door1cell;
 			sc.exDoor1 = lv.Find<DoorScript>(2, 1).gameObject;
 			sc.exDoor2 = sc.exDoor1;
-			sc.exitMarkerA = lv.Marker("ExitMarker", (2, 0));
-			sc.exitMarkerB = sc.exitMarkerA;
 		}
 
 		// The big one: a chest holding key 2 for the exit door, two torches, a chest of health
@@ -157,23 +125,16 @@ namespace Example
 				"###T#.###o#",
 				"#####D###.#",
 				"#####E###L#");
-			chest ch = lv.Find<chest>(3, 4);
-			ch.lootSit = 1002;
-			ch.lootVal = 0;
+			lv.Find<chest>(3, 4).lootSit = 1002;
 			lv.Find<chest>(4, 4).lootSit = 2;
 			lv.Find<DoorScript>(5, 1).lockType = 2;
 			lv.Find<spikes>(4, 5).auto = true;
 			lv.Find<loot>(1, 3).lootType = 2;
 			lv.Find<loot>(9, 0).lootType = 1;
 			lv.Find<saw_oldbackup>(9, 2).direction = 1;
-			var sc = lv.map.gameObject.AddComponent<map06_Scenario>();
-			lv.Panels(sc.TutResume);
-			sc.tut1 = lv.tuts[0]; sc.tut2 = lv.tuts[1]; sc.tut3 = lv.tuts[2]; sc.tut4 = lv.tuts[3];
-			sc.failObjPanel = lv.failObjPanel;
+			var sc = lv.Scenario<map06_Scenario>();
 			sc.exDoor1 = lv.Find<DoorScript>(5, 1).gameObject;
 			sc.exDoor2 = sc.exDoor1;
-			sc.exitMarkerA = lv.Marker("ExitMarker", (5, 0));
-			sc.exitMarkerB = sc.exitMarkerA;
 		}
 	}
 }
