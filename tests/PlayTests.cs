@@ -63,6 +63,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AutoCamParentsTheCameraToThePlayerAndFollowsTheFacing()
+		{
+			using var p = new Play(null, "autoTS=false", "autoCam=true");
+			p.Open(3);
+			p.Do("RightArrow");
+			Assert.Equal(4, p.Sim.lookDir);
+			Assert.Equal(p.Sim.playerCont.transform, p.AS.CamScriptObj.transform.parent);
+			p.Do("UpArrow");
+			Assert.Equal((3, 2), p.Player);
+			Assert.Equal(p.Sim.playerCont.transform, p.AS.CamScriptObj.transform.parent);
+		}
+
+		[Fact]
 		public void WithoutRevealingAPressTurnsAndStepsAndAWallBlocks()
 		{
 			using var p = new Play(null, "skipRevealing=true", "useAnim=true");
@@ -263,6 +276,7 @@ namespace Tests
 			Assert.Equal(90, Mathf.RoundToInt(ui.compassPlane.transform.localEulerAngles.y));
 			p.Do("X");
 			Assert.True(p.AS.cmats.reveal);
+			Assert.Equal(p.AS.cmats.wallDebug, p.Cell(4, 4).cellStateObj.GetComponent<Renderer>().material);
 			p.Do("Alpha3");
 			Assert.Equal(3, p.Sim.Lopt);
 			Assert.Equal(LightShadows.None, p.At<coalTorch>(7, 4).myLight.GetComponent<Light>().shadows);
