@@ -264,8 +264,6 @@ namespace UnityEngine
 			set => localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
 		}
 
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-
 		public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 
 		// Setting the parent keeps the world position, rotation and scale, as in Unity.
@@ -273,8 +271,6 @@ namespace UnityEngine
 
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-
-		public void SetParent(Transform newParent) => SetParent(newParent, true);
 
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
