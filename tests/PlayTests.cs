@@ -309,8 +309,10 @@ namespace Tests
 		public void PauseIsRefusedDuringPromptsAndResumeRestartAndQuitWork()
 		{
 			using var p = new Play();
-			p.Open(2);
-			p.Do("click:PauseButton");
+			p.Do("L+Alpha2", "click:Mbutton2");
+			p.AS.InterfaceHub.InGPause();
+			Assert.False(p.Sim.gamePaused);
+			p.Do("Space", "click:PauseButton");
 			Assert.True(p.Sim.gamePaused && AudioListener.pause);
 			Assert.True(p.AS.InterfaceHub.pauseMenu.activeSelf && p.Sim.MapS.objPanel.activeSelf);
 			p.Do("DownArrow");
