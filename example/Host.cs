@@ -17,7 +17,6 @@ namespace Example
 			foreach (var pair in settings)
 			{
 				FieldInfo field = typeof(simulation).GetField(pair.Key);
-				if (field == null) throw new ArgumentException("simulation has no field " + pair.Key);
 				field.SetValue(sim, Convert.ChangeType(pair.Value, field.FieldType, CultureInfo.InvariantCulture));
 			}
 		}

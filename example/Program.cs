@@ -21,6 +21,11 @@ namespace Example
 				else if (args[i] == "--set" && i + 1 < args.Length)
 				{
 					string[] pair = args[++i].Split('=', 2);
+					if (typeof(simulation).GetField(pair[0]) == null)
+					{
+						Console.Error.WriteLine("simulation has no field " + pair[0]);
+						return 2;
+					}
 					settings[pair[0]] = pair.Length > 1 ? pair[1] : "true";
 				}
 				else words.Add(args[i]);
