@@ -163,7 +163,7 @@ namespace Example
 			}
 			if (hub.Lsounds.menuMusic.GetComponent<AudioSource>().isPlaying) showing.Add("music");
 			AudioSource zoom = hub.Lsounds.zoomClkSndObj.GetComponent<AudioSource>();
-			if (zoom.timesPlayed > 0) showing.Add("zoom clicks " + zoom.timesPlayed);
+			if (On(ui.MainMenu) && zoom.timesPlayed > 0) showing.Add("zoom clicks " + zoom.timesPlayed);
 			line.Append(" | showing: " + string.Join(", ", showing));
 			if (sim.map != null && LevelBuilder.Current != null) line.Append("\n" + TextMap(sim));
 			return line.ToString();
