@@ -308,8 +308,10 @@ public class simulation : MonoBehaviour
 		{
 			DebugOptimize();
 			if(!enemyTurn)
+			{
 				GetUserInput();
-			HandleMouseInput();
+				HandleMouseInput();
+			}
 
 			// enemyMoved makes sure only one DoEnemyTurn coroutine starts per enemy turn.
 			// DoEnemyTurn clears both flags once it has finished.
@@ -1215,7 +1217,7 @@ public class simulation : MonoBehaviour
 						MovePlayerObject();
 					}
 				}
-				if (walled == true)
+				if (walled == true && touchedCell.tag == "cell")
 				{
 					if (touchedCell == northCell ||
 					    touchedCell == eastCell ||
@@ -1257,22 +1259,22 @@ public class simulation : MonoBehaviour
 					MovePlayerObject();
 				}
 
-				if (walled == true && touchedCell == northCell  && !Nwalled)
+				if (walled == true && touchedCell == northCell && touchedCell.tag == "cell" && !Nwalled)
 				{
 					TCScript.cellState = 2;
 					StepFunctions();
 				}
-				if (walled == true && touchedCell == eastCell  && !Ewalled)
+				if (walled == true && touchedCell == eastCell && touchedCell.tag == "cell" && !Ewalled)
 				{
 					TCScript.cellState = 2;
 					StepFunctions();
 				}
-				if (walled == true && touchedCell == southCell && !Swalled)
+				if (walled == true && touchedCell == southCell && touchedCell.tag == "cell" && !Swalled)
 				{
 					TCScript.cellState = 2;
 					StepFunctions();
 				}
-				if (walled == true && touchedCell == westCell && !Wwalled)
+				if (walled == true && touchedCell == westCell && touchedCell.tag == "cell" && !Wwalled)
 				{
 					TCScript.cellState = 2;
 					StepFunctions();

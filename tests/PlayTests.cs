@@ -63,6 +63,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AClosedDoorBesideAWalledCellIsNotEnteredUntilItOpens()
+		{
+			using var p = new Play();
+			p.Open(6);
+			p.Do("DownArrow", "DownArrow", "DownArrow");
+			Assert.Equal((5, 2), p.Player);
+			Assert.Equal(2, p.Cell(5, 1).cellState);
+			p.Do("K+Alpha2", "Space", "DownArrow");
+			Assert.Equal((5, 1), p.Player);
+		}
+
+		[Fact]
 		public void AutoCamParentsTheCameraToThePlayerAndFollowsTheFacing()
 		{
 			using var p = new Play(null, "autoTS=false", "autoCam=true");
@@ -303,6 +315,13 @@ namespace Tests
 			Assert.Equal(5, p.Sim.points);
 			p.Do("tap:2,3");
 			Assert.Equal((5, 4), p.Player);
+			Engine.Press(KeyCode.UpArrow);
+			Engine.Step(1 / 60f);
+			Engine.Release(KeyCode.UpArrow);
+			while (p.AS.camD.moving) Engine.Step(1 / 60f);
+			Assert.True(p.Sim.enemyTurn);
+			p.Do("tap:5,4");
+			Assert.Equal((5, 5), p.Player);
 		}
 
 		[Fact]
