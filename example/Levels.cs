@@ -61,7 +61,7 @@ namespace Example
 			var lv = new LevelBuilder("map03", 1,
 				"#######",
 				"#T.C..#",
-				"#.S.X.#",
+				"##S.X.#",
 				"#Ed#T.#",
 				"#######");
 			chest ch = lv.Find<chest>(3, 3);
@@ -80,7 +80,7 @@ namespace Example
 			var lv = new LevelBuilder("map04", 1,
 				"#######",
 				"#T.KKG#",
-				"#.S...#",
+				"##S...#",
 				"#EdC.T#",
 				"#######");
 			lv.Find<KeyPickup>(3, 3).keyType = 3;
@@ -124,16 +124,17 @@ namespace Example
 				"#L...S...B#",
 				"###T#.###o#",
 				"#####D###.#",
-				"#####E###L#");
-			lv.Find<chest>(3, 4).lootSit = 1002;
-			lv.Find<chest>(4, 4).lootSit = 2;
-			lv.Find<DoorScript>(5, 1).lockType = 2;
-			lv.Find<spikes>(4, 5).auto = true;
-			lv.Find<loot>(1, 3).lootType = 2;
-			lv.Find<loot>(9, 0).lootType = 1;
-			lv.Find<saw_oldbackup>(9, 2).direction = 1;
+				"#####E###L#",
+				"###########");
+			lv.Find<chest>(3, 5).lootSit = 1002;
+			lv.Find<chest>(4, 5).lootSit = 2;
+			lv.Find<DoorScript>(5, 2).lockType = 2;
+			lv.Find<spikes>(4, 6).auto = true;
+			lv.Find<loot>(1, 4).lootType = 2;
+			lv.Find<loot>(9, 1).lootType = 1;
+			lv.Find<saw_oldbackup>(9, 3).direction = 1;
 			var sc = lv.Scenario<map06_Scenario>();
-			sc.exDoor1 = lv.Find<DoorScript>(5, 1).gameObject;
+			sc.exDoor1 = lv.Find<DoorScript>(5, 2).gameObject;
 			sc.exDoor2 = sc.exDoor1;
 		}
 	}

@@ -12,7 +12,7 @@ namespace Tests
 			using var p = new Play();
 			p.Open(6);
 			p.Do("UpArrow", "UpArrow", "RightArrow", "LeftArrow", "LeftArrow", "RightArrow");
-			spikes manual = p.At<spikes>(6, 5);
+			spikes manual = p.At<spikes>(6, 6);
 			Assert.Equal(0, manual.cycleState);
 			p.Do("RightArrow");
 			Assert.Equal(1, manual.cycleState);
@@ -26,7 +26,7 @@ namespace Tests
 			Assert.Equal(0, manual.cycleState);
 			Assert.Equal(80, p.Sim.pHealth);
 			p.Do("LeftArrow", "LeftArrow");
-			spikes auto = p.At<spikes>(4, 5);
+			spikes auto = p.At<spikes>(4, 6);
 			float health = p.Sim.pHealth;
 			int raises = 0, state = auto.cycleState;
 			for (int i = 0; i < 300; i++)
@@ -73,14 +73,14 @@ namespace Tests
 		{
 			using var p = new Play();
 			p.Open(6);
-			saw_oldbackup saw = p.At<saw_oldbackup>(9, 2);
+			saw_oldbackup saw = p.At<saw_oldbackup>(9, 3);
 			p.Do("RightArrow", "RightArrow", "RightArrow", "RightArrow", "Space", "RightArrow", "DownArrow");
 			Assert.False(saw.turnedon);
 			p.Do("UpArrow", "Space", "UpArrow", "UpArrow", "UpArrow");
 			Assert.True(saw.turnedon);
 			Assert.True(saw.sawgap.activeSelf);
 			p.Do("DownArrow", "DownArrow", "DownArrow");
-			Assert.Equal((9, 2), p.Player);
+			Assert.Equal((9, 3), p.Player);
 			float health = p.Sim.pHealth;
 			p.Do("LeftArrow", "RightArrow");
 			Assert.Equal(health - 30, p.Sim.pHealth);
@@ -166,14 +166,14 @@ namespace Tests
 			p.Do("LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow", "UpArrow", "UpArrow", "DownArrow");
 			p.Do("RightArrow", "RightArrow", "RightArrow", "RightArrow", "UpArrow", "UpArrow", "LeftArrow", "LeftArrow", "LeftArrow");
 			spider s = p.One<spider>();
-			Assert.Equal(new Vector3(1, 0, 5), s.transform.position);
+			Assert.Equal(new Vector3(1, 0, 6), s.transform.position);
 			Assert.True(p.Showing("smash prompt"));
 			p.Do("Space");
 			Assert.True(web == null && s == null);
-			Assert.Equal("cell", p.Cell(1, 5).tag);
-			Assert.False(p.Cell(1, 5).isWall);
+			Assert.Equal("cell", p.Cell(1, 6).tag);
+			Assert.False(p.Cell(1, 6).isWall);
 			p.Do("LeftArrow");
-			Assert.Equal((1, 5), p.Player);
+			Assert.Equal((1, 6), p.Player);
 		}
 	}
 }

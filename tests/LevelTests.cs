@@ -126,7 +126,7 @@ namespace Tests
 			p.Open(6);
 			p.Do("LeftArrow", "LeftArrow", "DownArrow", "Space", "UpArrow", "wait:1", "RightArrow", "RightArrow", "RightArrow", "RightArrow", "UpArrow", "Space");
 			p.Do("LeftArrow", "LeftArrow", "DownArrow", "DownArrow", "Space");
-			Assert.True(p.At<DoorScript>(5, 1).open);
+			Assert.True(p.At<DoorScript>(5, 2).open);
 			p.Do("DownArrow", "DownArrow", "wait:2");
 			Assert.True(p.AS.InterfaceHub.ls2.activeSelf);
 			Assert.Equal(20000, p.AS.MapMan.m6HS);

@@ -68,10 +68,10 @@ namespace Tests
 			using var p = new Play();
 			p.Open(6);
 			p.Do("DownArrow", "DownArrow", "DownArrow");
-			Assert.Equal((5, 2), p.Player);
-			Assert.Equal(2, p.Cell(5, 1).cellState);
+			Assert.Equal((5, 3), p.Player);
+			Assert.Equal(2, p.Cell(5, 2).cellState);
 			p.Do("K+Alpha2", "Space", "DownArrow");
-			Assert.Equal((5, 1), p.Player);
+			Assert.Equal((5, 2), p.Player);
 		}
 
 		[Fact]
@@ -101,11 +101,11 @@ namespace Tests
 			Assert.True(x < 5 && x > 4);
 			Assert.Equal("walk", p.Sim.chib.GetComponent<Animation>().lastPlayed);
 			p.Do("wait:1");
-			Assert.Equal((4, 3), p.Player);
+			Assert.Equal((4, 4), p.Player);
 			Assert.False(p.Sim.walking);
-			Assert.Equal("4x_y4", p.Sim.northCell.name);
+			Assert.Equal("4x_y5", p.Sim.northCell.name);
 			p.Do("DownArrow");
-			Assert.Equal((4, 3), p.Player);
+			Assert.Equal((4, 4), p.Player);
 			Assert.Equal(3, p.Sim.charDir);
 			Assert.Equal("4z3", p.Sim.playerCont.GetComponent<Animation>().lastPlayed);
 			Assert.Equal(2, p.Sim.actions);
@@ -225,7 +225,7 @@ namespace Tests
 			p.Do("LeftArrow", "wait:0.5");
 			Assert.False(p.Sim.simReady);
 			Assert.True(p.Sim.MapS.failPanel.activeSelf);
-			Assert.False(p.Cell(5, 5).cellOverlayObj.GetComponent<Renderer>().enabled);
+			Assert.False(p.Cell(5, 6).cellOverlayObj.GetComponent<Renderer>().enabled);
 			float yaw = p.AS.camD.pivot.transform.localEulerAngles.y;
 			p.Do("wait:1");
 			Assert.Equal(10, p.AS.camD.pivot.transform.localEulerAngles.y - yaw, 0);
@@ -240,12 +240,12 @@ namespace Tests
 			Assert.Equal(270, Mathf.RoundToInt(p.AS.camD.pivot.transform.localEulerAngles.y));
 			Assert.Equal(2, p.Sim.lookDir);
 			p.Do("UpArrow");
-			Assert.Equal((4, 3), p.Player);
+			Assert.Equal((4, 4), p.Player);
 			p.Do("A", "A");
 			Assert.Equal(90, Mathf.RoundToInt(p.AS.camD.pivot.transform.localEulerAngles.y));
 			Assert.Equal(4, p.Sim.lookDir);
 			p.Do("UpArrow");
-			Assert.Equal((5, 3), p.Player);
+			Assert.Equal((5, 4), p.Player);
 			p.Do("T");
 			Assert.True(p.AS.camD.nonDOFcamera.activeSelf && !p.AS.camD.cameraObj.activeSelf);
 			p.Do("O");
@@ -262,7 +262,7 @@ namespace Tests
 				Assert.True(p.AS.camD.moving);
 			}
 			p.Do("wait:1");
-			Assert.Equal((5, 4), p.Player);
+			Assert.Equal((5, 5), p.Player);
 			Assert.Equal(steps + 1, p.Sim.stepsTaken);
 		}
 
@@ -288,14 +288,14 @@ namespace Tests
 			Assert.Equal(90, Mathf.RoundToInt(ui.compassPlane.transform.localEulerAngles.y));
 			p.Do("X");
 			Assert.True(p.AS.cmats.reveal);
-			Assert.Equal(p.AS.cmats.wallDebug, p.Cell(4, 4).cellStateObj.GetComponent<Renderer>().material);
+			Assert.Equal(p.AS.cmats.wallDebug, p.Cell(4, 5).cellStateObj.GetComponent<Renderer>().material);
 			p.Do("Alpha3");
 			Assert.Equal(3, p.Sim.Lopt);
-			Assert.Equal(LightShadows.None, p.At<coalTorch>(7, 4).myLight.GetComponent<Light>().shadows);
-			Assert.Equal(LightShadows.Hard, p.At<coalTorch>(3, 2).myLight.GetComponent<Light>().shadows);
+			Assert.Equal(LightShadows.None, p.At<coalTorch>(7, 5).myLight.GetComponent<Light>().shadows);
+			Assert.Equal(LightShadows.Hard, p.At<coalTorch>(3, 3).myLight.GetComponent<Light>().shadows);
 			p.Do("V");
-			Assert.False(p.Cell(3, 3).cellBodyObj.activeSelf);
-			Assert.True(p.Cell(4, 4).cellBodyObj.activeSelf);
+			Assert.False(p.Cell(3, 4).cellBodyObj.activeSelf);
+			Assert.True(p.Cell(4, 5).cellBodyObj.activeSelf);
 			p.Do("K+Alpha3", "K+Alpha5");
 			Assert.True(p.AS.KeyHandler.hasKey3 && p.AS.KeyHandler.hasKey5);
 			Assert.True(p.AS.UiKeyHandler.key5.activeSelf);
@@ -310,18 +310,18 @@ namespace Tests
 		{
 			using var p = new Play(null, "tapKey=true");
 			p.Open(6);
-			p.Do("tap:5,4");
-			Assert.Equal((5, 4), p.Player);
+			p.Do("tap:5,5");
+			Assert.Equal((5, 5), p.Player);
 			Assert.Equal(5, p.Sim.points);
-			p.Do("tap:2,3");
-			Assert.Equal((5, 4), p.Player);
+			p.Do("tap:2,4");
+			Assert.Equal((5, 5), p.Player);
 			Engine.Press(KeyCode.UpArrow);
 			Engine.Step(1 / 60f);
 			Engine.Release(KeyCode.UpArrow);
 			while (p.AS.camD.moving) Engine.Step(1 / 60f);
 			Assert.True(p.Sim.enemyTurn);
-			p.Do("tap:5,4");
-			Assert.Equal((5, 5), p.Player);
+			p.Do("tap:5,5");
+			Assert.Equal((5, 6), p.Player);
 		}
 
 		[Fact]

@@ -62,7 +62,7 @@ namespace Tests
 			p.Do("LeftArrow", "LeftArrow");
 			float points = p.Sim.points, energy = p.Sim.pEnergy;
 			p.Do("UpArrow");
-			chest ch = p.At<chest>(3, 4);
+			chest ch = p.At<chest>(3, 5);
 			Assert.True(ch.open);
 			Assert.Equal("default", ch.GetComponent<Animation>().lastPlayed);
 			Assert.Equal(points + 5 + 15, p.Sim.points);
@@ -109,7 +109,7 @@ namespace Tests
 			{
 				p.Open(6);
 				p.Do("RightArrow", "RightArrow", "RightArrow", "RightArrow");
-				barrel b = p.At<barrel>(9, 3);
+				barrel b = p.At<barrel>(9, 4);
 				Assert.True(p.Showing("smash prompt"));
 				float points = p.Sim.points, energy = p.Sim.pEnergy;
 				p.Do("Space");
@@ -120,7 +120,7 @@ namespace Tests
 				Assert.Equal("cell", b.myCell.tag);
 				Assert.NotNull(p.One<BarrelBreakFX>());
 				p.Do("RightArrow");
-				Assert.Equal((9, 3), p.Player);
+				Assert.Equal((9, 4), p.Player);
 				Assert.Equal(100, p.Sim.pEnergy);
 				Assert.True(b == null);
 				Assert.Empty(Object.FindObjectsOfType<BarrelBreakFX>());
@@ -141,10 +141,10 @@ namespace Tests
 			using var p = new Play();
 			p.Open(6);
 			p.Do("LeftArrow", "UpArrow");
-			chest healthChest = p.At<chest>(4, 4);
+			chest healthChest = p.At<chest>(4, 5);
 			Assert.True(healthChest.open);
 			p.Do("wait:1");
-			loot lying = p.At<loot>(4, 4);
+			loot lying = p.At<loot>(4, 5);
 			Assert.False(lying.taken);
 			p.Do("RightArrow", "UpArrow", "UpArrow", "LeftArrow", "LeftArrow", "RightArrow", "wait:2");
 			Assert.True(p.Sim.pHealth < 100);
@@ -152,8 +152,8 @@ namespace Tests
 			Assert.True(lying == null);
 			Assert.Equal(100, p.Sim.pHealth);
 			p.Do("DownArrow", "LeftArrow", "LeftArrow", "LeftArrow");
-			Assert.Equal((1, 3), p.Player);
-			Assert.Null(p.At<loot>(1, 3));
+			Assert.Equal((1, 4), p.Player);
+			Assert.Null(p.At<loot>(1, 4));
 			Assert.Equal(100, p.Sim.pHealth);
 		}
 
