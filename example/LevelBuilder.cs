@@ -285,6 +285,22 @@ namespace Example
 		}
 
 		/// <summary>
+		/// Points a saw along its direction (1 +z, 2 +x, 3 -z, 4 -x); the blade's clips carry it to
+		/// its second, third and fourth cell and back again.
+		/// </summary>
+		public static void Direct(Component saw, int direction)
+		{
+			Set(saw, "direction", direction);
+			Vector3 step = direction == 1 ? Vector3.forward : direction == 2 ? Vector3.right : direction == 3 ? Vector3.back : Vector3.left;
+			Animation blade = saw.transform.Find("blade").GetComponent<Animation>();
+			for (int k = 1; k <= 3; k++)
+			{
+				blade.AddClip(Pose(step * k, null), "saw_p" + k);
+				blade.AddClip(Pose(step * (k - 1), null), "saw_Rp" + k);
+			}
+		}
+
+		/// <summary>
 		/// Adds the level's scenario to the map object and sets what every scenario holds by the
 		/// same names: the tutorial panels, the objective-failed panel, the exit door and cells
 		/// ('d') and the exit markers ('E').

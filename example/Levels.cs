@@ -102,10 +102,10 @@ namespace Example
 				"#.S..s..#",
 				"##D#Ts..#",
 				"##E######");
-			lv.Find<SawTrap>(5, 2).direction = 2;
+			LevelBuilder.Direct(lv.Find<SawTrap>(5, 2), 2);
 			SawTrap auto = lv.Find<SawTrap>(5, 1);
 			auto.auto = true;
-			auto.direction = 2;
+			LevelBuilder.Direct(auto, 2);
 			var sc = lv.Scenario<map05_Scenario>();
 			sc.door1cell = lv.CellAt(2, 1);
 			sc.door2cell = sc.door1cell;
@@ -132,7 +132,7 @@ namespace Example
 			lv.Find<spikes>(4, 6).auto = true;
 			lv.Find<loot>(1, 4).lootType = 2;
 			lv.Find<loot>(9, 1).lootType = 1;
-			lv.Find<saw_oldbackup>(9, 3).direction = 1;
+			LevelBuilder.Direct(lv.Find<saw_oldbackup>(9, 3), 1);
 			var sc = lv.Scenario<map06_Scenario>();
 			sc.exDoor1 = lv.Find<DoorScript>(5, 2).gameObject;
 			sc.exDoor2 = sc.exDoor1;

@@ -61,7 +61,11 @@ namespace Example
 			simulation sim = holder.AddComponent<simulation>();
 			GameObject player = Obj("Player", root);
 			GameObject playerCont = Obj("PlayerCont", player);
-			playerCont.AddComponent<Animation>();
+			Animation turns = playerCont.AddComponent<Animation>();
+			// The turn clips "XzY", from facing X to facing Y, end at Y's yaw (1 north, 0°).
+			for (int from = 1; from <= 4; from++)
+				for (int to = 1; to <= 4; to++)
+					if (from != to) turns.AddClip(Pose(null, new Vector3(0, (to - 1) * 90, 0)), from + "z" + to);
 			playerCont.AddComponent<AudioSource>();
 			GameObject charCont = Obj("CharCont", playerCont);
 			charCont.AddComponent<Animation>();

@@ -39,6 +39,10 @@ namespace Example
 
 		public static AudioClip Clip(string name, float seconds) => AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
 
+		/// <summary>A short animation clip that ends at this local position or these euler angles.</summary>
+		public static AnimationClip Pose(Vector3? position, Vector3? angles) =>
+			new AnimationClip { length = 0.1f, localPosition = position, localEulerAngles = angles };
+
 		/// <summary>A small quad, the placeholder mesh of a cell's state mask.</summary>
 		public static Mesh Quad()
 		{

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): the host's side of it. A host registers
 // scene builders by name, loads the first scene, feeds keys and clicks, and steps frames; each
-// frame runs Start, Update, coroutines and LateUpdate in script order, then Destroy and scene
-// loads take effect, as in Unity.
+// frame runs Start, Update, coroutines, animations and LateUpdate in script order, then Destroy
+// and scene loads take effect, as in Unity.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +17,7 @@ namespace UnityEngine
 		internal static readonly List<Collider> colliders = new List<Collider>();
 		internal static readonly List<Coroutine> routines = new List<Coroutine>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
+		internal static readonly List<Animation> animations = new List<Animation>();
 		static readonly List<string> loadQueue = new List<string>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
@@ -35,7 +36,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			objects.Clear(); behaviours.Clear(); colliders.Clear(); routines.Clear();
-			destroyQueue.Clear(); loadQueue.Clear(); scenes.Clear(); executionOrder.Clear();
+			destroyQueue.Clear(); animations.Clear(); loadQueue.Clear(); scenes.Clear(); executionOrder.Clear();
 			built = null; frame = 0; clock = 0; levelLoadTime = 0; sceneName = ""; sceneId = 0;
 			Time.deltaTime = 0; Input.held.Clear(); Input.down.Clear(); Input.mouseDown = false;
 			AudioListener.pause = false;
@@ -96,6 +97,8 @@ namespace UnityEngine
 					Advance(co);
 			}
 			routines.RemoveAll(c => c.done);
+			foreach (Animation a in animations.ToArray())
+				if (a.Sample()) animations.Remove(a);
 			foreach (MonoBehaviour mb in Ordered())
 				if (mb.started && Live(mb)) Call(mb, "LateUpdate");
 			FlushDestroys();

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): time, input, preferences, logging, physics
-// raycasts and meshes do their real work; drawing, sound, animation, particles and light only
-// hold the values the scripts set, since nothing is drawn or played here.
+// raycasts and meshes do their real work, and an animation brings its object to the pose its
+// clip ends in; drawing, sound, particles and light only hold the values the scripts set, since
+// nothing is drawn or played here.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -233,14 +234,51 @@ namespace UnityEngine
 		public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
 	}
 
+	/// <summary>A clip held as the pose it ends in (the local position and euler angles it sets) and its length.</summary>
+	public class AnimationClip : Object
+	{
+		public float length;
+		public Vector3? localPosition;
+		public Vector3? localEulerAngles;
+	}
+
 	public class Animation : Behaviour
 	{
-		/// <summary>The clip last played and how many plays there were; nothing moves.</summary>
+		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+		AnimationClip playing;
+		double endsAt;
+
+		/// <summary>The clip last played and how many plays there were.</summary>
 		public string lastPlayed { get; private set; }
 		public int timesPlayed { get; private set; }
 
+		public void AddClip(AnimationClip clip, string newName) => clips[newName] = clip;
+
 		public bool Play() => Play("default");
-		public bool Play(string animation) { lastPlayed = animation; timesPlayed++; return true; }
+
+		// A clip that was added brings the object to its pose once its length has passed, after
+		// the scripts' Update (Engine.Step); one that wasn't only counts the play.
+		public bool Play(string animation)
+		{
+			lastPlayed = animation;
+			timesPlayed++;
+			clips.TryGetValue(animation, out playing);
+			if (playing == null) return true;
+			endsAt = Time.time + playing.length;
+			if (!Engine.animations.Contains(this)) Engine.animations.Add(this);
+			return true;
+		}
+
+		/// <summary>Applies the pose once the clip has ended; true when nothing is left to play.</summary>
+		internal bool Sample()
+		{
+			if (destroyed || playing == null) return true;
+			if (Time.time + 1e-6 < endsAt) return false;
+			if (playing.localPosition is Vector3 position) transform.localPosition = position;
+			if (playing.localEulerAngles is Vector3 angles) transform.localEulerAngles = angles;
+			playing = null;
+			return true;
+		}
 	}
 
 	public class AudioClip : Object

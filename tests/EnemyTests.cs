@@ -40,22 +40,32 @@ namespace Tests
 		}
 
 		[Fact]
-		public void SawsSwitchOnWithTheirFourCellsAndHitOncePerTurn()
+		public void SawsSwitchOnWithTheirFourCellsAndTheBladeHitsAlongThemAndBack()
 		{
-			var p = new Play(null, "useAnim=true", "tapKey=true");
+			var p = new Play();
 			p.Open(5);
-			SawTrap manual = p.At<SawTrap>(5, 2), auto = p.At<SawTrap>(5, 1);
+			SawTrap manual = p.At<SawTrap>(5, 2), auto;
 			p.Do("RightArrow", "RightArrow", "RightArrow", "RightArrow", "RightArrow");
 			Assert.False(manual.turnedon);
-			Assert.Equal(100, p.Sim.pHealth);
 			p.Do("RightArrow");
 			Assert.True(manual.turnedon);
-			p.Do("LeftArrow", "LeftArrow");
-			Assert.Equal(85, p.Sim.pHealth);
-			p.Do("UpArrow");
-			Assert.Equal(85, p.Sim.pHealth);
-			p.Do("tap:5,2", "wait:0.5");
-			Assert.True(p.Sim.pHealth <= 55);
+			// Waiting on its second cell (M: a press only turns), the blade goes there and back.
+			p.Do("LeftArrow", "M");
+			var cells = new System.Collections.Generic.List<int>();
+			for (int i = 0; i < 8; i++)
+			{
+				int x = Mathf.RoundToInt(manual.sawGeo.transform.position.x);
+				float before = p.Sim.pHealth;
+				p.Do(i % 2 == 0 ? "UpArrow" : "DownArrow");
+				Assert.Equal((6, 2), p.Player);
+				Assert.Equal(x == 6 ? before - 15 : before, p.Sim.pHealth);
+				cells.Add(x);
+			}
+			Assert.Equal(new[] { 6, 7, 8, 7, 6, 5, 6, 7 }, cells);
+			p = new Play(null, "useAnim=true", "tapKey=true");
+			p.Open(5);
+			p.Do("RightArrow", "RightArrow", "RightArrow", "RightArrow", "RightArrow", "RightArrow", "tap:6,2", "tap:5,2", "wait:0.5");
+			Assert.True(p.Sim.pHealth <= 70);
 			p = new Play();
 			p.Open(5);
 			auto = p.At<SawTrap>(5, 1);
@@ -63,7 +73,7 @@ namespace Tests
 			Assert.True(auto.turnedon);
 			p.Do("LeftArrow", "LeftArrow");
 			float health = p.Sim.pHealth;
-			p.Do("wait:2");
+			p.Do("wait:6");
 			Assert.True(p.Sim.pHealth <= health - 15);
 			Assert.StartsWith("saw_", auto.sawGeo.GetComponent<Animation>().lastPlayed);
 		}
@@ -82,9 +92,11 @@ namespace Tests
 			p.Do("DownArrow", "DownArrow", "DownArrow");
 			Assert.Equal((9, 3), p.Player);
 			float health = p.Sim.pHealth;
-			p.Do("LeftArrow", "RightArrow");
-			Assert.Equal(health - 30, p.Sim.pHealth);
-			Assert.StartsWith("saw_", saw.sawGeo.GetComponent<Animation>().lastPlayed);
+			p.Do("LeftArrow", "RightArrow", "LeftArrow");
+			Assert.Equal(health, p.Sim.pHealth);
+			Assert.Equal(3, Mathf.RoundToInt(saw.sawGeo.transform.position.z));
+			p.Do("RightArrow");
+			Assert.Equal(health - 15, p.Sim.pHealth);
 		}
 
 		[Fact]
@@ -129,6 +141,19 @@ namespace Tests
 			Assert.True(z == null);
 			Assert.Equal("cell", cell.tag);
 			Assert.False(cell.GetComponent<GridCell>().isWall);
+		}
+
+		[Fact]
+		public void WithoutAutoTSTheTurnClipFacesTheZombieAndSpaceKillsIt()
+		{
+			using var p = new Play(null, "autoTS=false");
+			p.Open(6);
+			zombie z = p.One<zombie>();
+			p.Do("RightArrow", "RightArrow", "RightArrow", "RightArrow", "RightArrow", "Space", "RightArrow", "UpArrow", "UpArrow");
+			Assert.Equal(0, Mathf.RoundToInt(p.Sim.playerCont.transform.localEulerAngles.y));
+			Assert.True(p.Showing("smash prompt"));
+			p.Do("Space");
+			Assert.True(z == null);
 		}
 
 		[Fact]
