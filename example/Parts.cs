@@ -18,8 +18,6 @@ namespace Example
 			return go;
 		}
 
-		public static T Add<T>(GameObject go) where T : Component => go.AddComponent<T>();
-
 		/// <summary>An object holding a blank renderer.</summary>
 		public static GameObject Shown(string name, GameObject parent, float x = 0, float y = 0, float z = 0, bool active = true)
 		{

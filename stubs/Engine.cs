@@ -28,8 +28,8 @@ namespace UnityEngine
 		static int sceneId;
 		static double levelLoadTime;
 
-		public static long frame { get; private set; }
-		public static double clock { get; private set; }
+		internal static long frame { get; private set; }
+		internal static double clock { get; private set; }
 		public static string sceneName { get; private set; } = "";
 
 		/// <summary>Clears every object, scene, setting and input, for a fresh start.</summary>
@@ -270,7 +270,7 @@ namespace UnityEngine
 
 		// Instantiate: clones the whole hierarchy with its components and their field values; a
 		// reference into the original hierarchy points into the clone.
-		internal static T Clone<T>(T original, Vector3? position, Quaternion rotation, bool place) where T : Object
+		internal static T Clone<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component).gameObject;
@@ -279,11 +279,8 @@ namespace UnityEngine
 			GameObject copy = CloneTree(source, null, map, made);
 			copy.name = source.name + "(Clone)";
 			foreach (Component c in made) Remap(c, map);
-			if (place)
-			{
-				copy.transform.position = position.Value;
-				copy.transform.rotation = rotation;
-			}
+			copy.transform.position = position;
+			copy.transform.rotation = rotation;
 			var wake = new List<MonoBehaviour>();
 			foreach (Component c in made)
 				if (c is MonoBehaviour mb) wake.Add(mb);

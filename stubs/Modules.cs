@@ -48,11 +48,7 @@ namespace UnityEngine
 		static string file;
 
 		/// <summary>The file the preferences live in; the host sets it before the first read.</summary>
-		public static string path
-		{
-			get => file;
-			set { file = value; values = null; }
-		}
+		public static string path { set { file = value; values = null; } }
 
 		static Dictionary<string, string> Values()
 		{
@@ -93,11 +89,11 @@ namespace UnityEngine
 	{
 		static readonly HashSet<string> shown = new HashSet<string>();
 
-		public static void Log(object message) => Console.Error.WriteLine(message);
-		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
+		internal static void Log(object message) => Console.Error.WriteLine(message);
+		internal static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
 
 		// Like a console with Collapse on: the same error is shown once.
-		public static void LogException(Exception ex)
+		internal static void LogException(Exception ex)
 		{
 			string where = ex.StackTrace == null ? "" : ex.StackTrace.Split('\n')[0].Trim();
 			string text = ex.GetType().Name + ": " + ex.Message + " " + where;
@@ -110,8 +106,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 		public Transform transform => collider == null ? null : collider.transform;
 	}
 
@@ -157,7 +151,7 @@ namespace UnityEngine
 				}
 				if (miss || near > far || near < 0 || near > best) continue;
 				best = near;
-				hitInfo = new RaycastHit { collider = c, distance = near, point = origin + d * near };
+				hitInfo = new RaycastHit { collider = c };
 			}
 			return hitInfo.collider != null;
 		}
@@ -206,7 +200,7 @@ namespace UnityEngine
 		public int vertexCount => verts.Length;
 
 		/// <summary>Merges the parts into this mesh, each moved by its matrix.</summary>
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
+		public void CombineMeshes(CombineInstance[] combine)
 		{
 			var v = new List<Vector3>();
 			var t = new List<int>();
@@ -214,7 +208,7 @@ namespace UnityEngine
 			{
 				if (part.mesh == null) continue;
 				int offset = v.Count;
-				foreach (Vector3 p in part.mesh.verts) v.Add(useMatrices ? part.transform.MultiplyPoint3x4(p) : p);
+				foreach (Vector3 p in part.mesh.verts) v.Add(part.transform.MultiplyPoint3x4(p));
 				foreach (int i in part.mesh.tris) t.Add(i + offset);
 			}
 			verts = v.ToArray();
@@ -283,7 +277,7 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length { get; private set; }
+		internal float length { get; private set; }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
@@ -324,7 +318,7 @@ namespace UnityEngine
 		public void Emit(int count) { emitted += count; }
 	}
 
-	public enum LightShadows { None, Hard, Soft }
+	public enum LightShadows { None, Hard }
 
 	public class Light : Behaviour
 	{
@@ -348,7 +342,7 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) => listeners.Add(call);
-		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+		internal void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
 	}
 }
 

@@ -29,13 +29,11 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => !IsNull(o);
 		public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
 		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 		public override string ToString() => name;
 
-		public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, Quaternion.identity, false);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Engine.Clone(original, position, rotation, true);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Engine.Clone(original, position, rotation);
 
 		public static void Destroy(Object obj)
 		{
@@ -71,8 +69,6 @@ namespace UnityEngine
 		public string tag { get; set; } = "Untagged";
 		public Transform transform { get; }
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -100,7 +96,7 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-		public Component AddComponent(Type type)
+		internal Component AddComponent(Type type)
 		{
 			var c = (Component)Activator.CreateInstance(type);
 			c.owner = this;
@@ -196,11 +192,9 @@ namespace UnityEngine
 		public override string name { get => owner.name; set => owner.name = value; }
 
 		public T GetComponent<T>() where T : Component => owner.GetComponent<T>();
-		public Component GetComponent(Type type) => owner.GetComponent(type);
 		public T GetComponentInChildren<T>() where T : Component => owner.GetComponentInChildren<T>();
 		public Component GetComponentInChildren(Type type) => owner.GetComponentInChildren(type);
 		public T[] GetComponentsInChildren<T>() where T : Component => owner.GetComponentsInChildren<T>();
-		public void SendMessage(string methodName) => owner.SendMessage(methodName);
 		public void BroadcastMessage(string methodName) => owner.BroadcastMessage(methodName);
 	}
 
@@ -231,9 +225,7 @@ namespace UnityEngine
 		internal bool done;
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -248,7 +240,7 @@ namespace UnityEngine
 		Vector3 localScl = Vector3.one;
 
 		public Vector3 localPosition { get => localPos; set => localPos = value; }
-		public Quaternion localRotation { get => localRot; set => localRot = value; }
+		internal Quaternion localRotation { get => localRot; set => localRot = value; }
 		public Vector3 localScale { get => localScl; set => localScl = value; }
 		public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
 
@@ -264,7 +256,7 @@ namespace UnityEngine
 			set => localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
 		}
 
-		public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
+		internal Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 
 		// Setting the parent keeps the world position, rotation and scale, as in Unity.
 		public Transform parent { get => parentTransform; set => SetParent(value, true); }
@@ -300,13 +292,13 @@ namespace UnityEngine
 		public void Rotate(Vector3 eulers) => localRot = (localRot * Quaternion.Euler(eulers)).Normalized();
 		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
-		public Vector3 TransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 v = localRot * Vector3.Scale(localScl, p) + localPos;
 			return parentTransform == null ? v : parentTransform.TransformPoint(v);
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 p)
+		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
 			v = Quaternion.Inverse(localRot) * (v - localPos);
