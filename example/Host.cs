@@ -77,8 +77,11 @@ namespace Example
 				}
 				case "drag":
 				{
-					GameObject go = GameObject.Find(arg);
-					if (go == null) return "nothing to drag: " + arg + "\n" + Screen();
+					// drag:Name=V moves the slider on Name to V, as the drag does, before OnDrag.
+					string[] to = arg.Split('=', 2);
+					GameObject go = GameObject.Find(to[0]);
+					if (go == null) return "nothing to drag: " + to[0] + "\n" + Screen();
+					if (to.Length > 1 && go.GetComponent<Slider>() is Slider slider) slider.value = float.Parse(to[1], CultureInfo.InvariantCulture);
 					go.SendMessage("OnDrag");
 					Engine.Step(Step);
 					break;

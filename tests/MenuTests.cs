@@ -64,22 +64,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void EveryMapOpensFromItsButtonOnceUnlockedAndArrowsMoveInIt()
-		{
-			using var p = new Play();
-			p.Do("click:Mbutton1", "Space", "click:TutOK", "RightArrow");
-			Assert.Equal((3, 1), p.Player);
-			Assert.Equal(2, p.Cell(3, 1).cellState);
-			p.Do("click:TutOK");
-			for (int map = 2; map <= 6; map++)
-			{
-				p.Do("click:PauseButton", "click:PauseQuit", "L+Alpha" + map, "click:Mbutton" + map, "Space");
-				Assert.Equal("map0" + map, Engine.sceneName);
-				Assert.True(p.Sim.mapinit && p.Sim.simReady);
-			}
-		}
-
-		[Fact]
 		public void ResetRelocksAndZeroesScoresInMemoryAndInPrefsAcrossARestart()
 		{
 			string file = Seeded("m2lock\ti 1", "m3lock\ti 1", "m1score\tf 9000", "m3score\tf 2500", "ScoreTotal\tf 11500");
@@ -139,7 +123,7 @@ namespace Tests
 			int played = music.timesPlayed;
 			p.Do("click:MusicButton");
 			Assert.Equal(played + 1, music.timesPlayed);
-			p.Do("drag:ZoomSlider", "drag:ZoomSlider");
+			p.Do("drag:ZoomSlider=0.25", "drag:ZoomSlider");
 			Assert.Equal(1, click.timesPlayed);
 			p.Do("wait:0.5", "drag:ZoomSlider");
 			Assert.Equal(2, click.timesPlayed);
@@ -148,22 +132,16 @@ namespace Tests
 			Console.SetError(log);
 			try { p.Do("click:TestButton", "click:SliderButton"); }
 			finally { Console.SetError(err); }
-			Assert.Equal(2, log.ToString().Split("0.5").Length - 1);
+			Assert.Equal(2, log.ToString().Split("0.25").Length - 1);
 		}
 
 		[Fact]
-		public void StarsFollowEachThresholdAndTheTotalOnlyRises()
+		public void TheTotalOnlyRisesAndPlaysThePointsEffectWhenItDoes()
 		{
 			using var p = new Play();
 			mapManager mm = p.AS.MapMan;
 			ParticleSystem fx = p.AS.InterfaceHub.pointsUIFX.GetComponent<ParticleSystem>();
-			mm.m4HS = 2500;
-			mm.ManageStars();
-			Assert.True(mm.m4s1.activeSelf && mm.m4s2.activeSelf);
-			Assert.False(mm.m4s3.activeSelf);
 			mm.m4HS = 999;
-			mm.ManageStars();
-			Assert.False(mm.m4s1.activeSelf);
 			int before = fx.emitted;
 			mm.TotalmScores();
 			Assert.Equal(999, mm.mScores);

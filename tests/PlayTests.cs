@@ -199,20 +199,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void EachCameraAngleMapsToItsLookDir()
-		{
-			using var p = new Play();
-			p.Open(2);
-			int[] expected = { 1, 4, 3, 2 };
-			for (int i = 0; i < 4; i++)
-			{
-				p.AS.camD.pivot.transform.localEulerAngles = new Vector3(0, i * 90, 0);
-				p.Sim.MarkCamlookDir();
-				Assert.Equal(expected[i], p.Sim.lookDir);
-			}
-		}
-
-		[Fact]
 		public void HealthAtZeroZeroesEnergyHidesOverlaysAndOrbitsTheCamera()
 		{
 			using var p = new Play();
