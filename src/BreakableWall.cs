@@ -127,10 +127,10 @@ public class BreakableWall : MonoBehaviour {
         // A break needs the player beside the wall and facing it (interact), and the wall flagged
         // breakable; either key works.
         if (Input.GetKeyDown(KeyCode.Space) && onDepend == true && interact && breakable ||Input.GetKeyDown(KeyCode.Return) && onDepend == true && interact && breakable)
-            StartCoroutine(BreakMe());
+            SceneScripts.sim.StartCoroutine(BreakMe());
 
         // After a break with loot, myLoot holds the spawned instance, so the wall object stays
-        // until that loot is destroyed.
+        // until that loot is destroyed; the break runs on the sim, so it still opens the cell.
         if (broken && myLoot == null)
             KillMe();
     }

@@ -123,10 +123,10 @@ public class barrel : MonoBehaviour
         // VerifyOnDep earlier in this frame.
         if ((Input.GetKeyDown(KeyCode.Space) && onDepend && breakable && interact) || (Input.GetKeyDown(KeyCode.Return) && onDepend && breakable && interact))
 		{
-			StartCoroutine(BreakMe());
+			AS.sim.StartCoroutine(BreakMe());
 		}
 		// The barrel object lives on until its spawned loot has been removed, then destroys
-		// itself.
+		// itself; the break runs on the sim, so it still opens the cell after that.
 		if (broken && myLoot == null)
 		{
 			KillMe();

@@ -133,6 +133,22 @@ namespace Tests
 				Assert.Equal(2 + 4, p.Sim.pCoal);
 				Assert.Null(p.At<BreakableWall>(4, 2));
 			}
+			using (var p = new Play())
+			{
+				p.Open(6);
+				p.At<barrel>(9, 4).lootSit = -1;
+				p.Do("RightArrow", "RightArrow", "RightArrow", "RightArrow", "Space", "RightArrow");
+				Assert.Equal((9, 4), p.Player);
+			}
+			using (var p = new Play())
+			{
+				p.Open(3);
+				BreakableWall w = p.At<BreakableWall>(4, 2);
+				w.lootSit = -1;
+				w.myLoot = null;
+				p.Do("RightArrow", "RightArrow", "Space", "RightArrow");
+				Assert.Equal((4, 2), p.Player);
+			}
 		}
 
 		[Fact]
