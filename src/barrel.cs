@@ -77,27 +77,27 @@ public class barrel : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Looks up the four neighbour cells by name; a barrel on the map edge has a missing neighbour
-	/// and the lookup result is used without a check.
+	/// Looks up the four neighbour cells by name; a barrel on the map edge has a missing neighbour,
+	/// whose cell stays unset.
 	/// </summary>
 	public virtual void GetDependants ()
 	{
         newxz = cellZ + 1;
         findName = cellX + "x_y" + newxz;
         Ndep = GameObject.Find(findName);
-        NorthDependantCell = Ndep.GetComponentInChildren<GridCell>();
+        if (Ndep != null) { NorthDependantCell = Ndep.GetComponentInChildren<GridCell>(); }
         newxz = cellX + 1;
         findName = newxz + "x_y" + cellZ;
         Edep = GameObject.Find(findName);
-        EastDependantCell = Edep.GetComponentInChildren<GridCell>();
+        if (Edep != null) { EastDependantCell = Edep.GetComponentInChildren<GridCell>(); }
         newxz = cellZ - 1;
         findName = cellX + "x_y" + newxz;
         Sdep = GameObject.Find(findName);
-        SouthDependantCell = Sdep.GetComponentInChildren<GridCell>();
+        if (Sdep != null) { SouthDependantCell = Sdep.GetComponentInChildren<GridCell>(); }
         newxz = cellX - 1;
         findName = newxz + "x_y" + cellZ;
         Wdep = GameObject.Find(findName);
-        WestDependantCell = Wdep.GetComponentInChildren<GridCell>();
+        if (Wdep != null) { WestDependantCell = Wdep.GetComponentInChildren<GridCell>(); }
     }
 	
 	public virtual void AttachToCell ()

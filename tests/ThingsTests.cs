@@ -149,6 +149,13 @@ namespace Tests
 				p.Do("RightArrow", "RightArrow", "Space", "RightArrow");
 				Assert.Equal((4, 2), p.Player);
 			}
+			using (var p = new Play())
+			{
+				p.Open(6);
+				barrel edge = Object.Instantiate(p.At<barrel>(9, 4), new Vector3(9, 0, 7), Quaternion.identity);
+				p.Do("wait:0.1");
+				Assert.Equal(p.Cell(9, 6), edge.SouthDependantCell);
+			}
 		}
 
 		[Fact]
