@@ -310,9 +310,9 @@ public class chest : MonoBehaviour
       	
       	// then turn off loot
 		yield return new WaitForSeconds(((float) 1));
-      	// After the spawn delay, lootSit becomes 0, not -1, so the LateUpdate block keeps running
-      	// for this chest.
-      	lootSit = 0;
+      	// After the spawn delay, lootSit becomes -1, so the LateUpdate block stops running for
+      	// this opened chest.
+      	lootSit = -1;
       	// open new wall 
 		if(revealBehind && !revealed)
 		{

@@ -73,6 +73,8 @@ namespace Tests
 			Assert.Empty(Object.FindObjectsOfType<KeyPickup>());
 			p.Do("UpArrow", "wait:1");
 			Assert.Equal(points + 5 + 15 + 15, p.Sim.points);
+			p.Do("RightArrow", "LeftArrow");
+			Assert.False(ch.ChestCell.cellOverlayObj.GetComponent<Renderer>().enabled);
 		}
 
 		[Fact]
