@@ -256,7 +256,7 @@ public class torch : MonoBehaviour{
 	
 	/// <summary>
 	/// Nothing lights without fuel, but the mount is shown either way. Points are granted once per
-	/// torch, guarded by gaveP.
+	/// torch in play, guarded by gaveP, and not by the editor preview.
 	/// </summary>
 	public virtual void  LightUp (){
 		if(fuel > 0){
@@ -264,7 +264,7 @@ public class torch : MonoBehaviour{
 			unlitGeo.SetActive(false);
 			lightSound.SetActive(true);
 			burnSound.SetActive(true);
-			if(!gaveP){
+			if(!gaveP && Application.isPlaying){
 				AS.sim.points += AS.sim.torchVal;
 				gaveP = true;
 			}
