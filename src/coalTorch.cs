@@ -83,6 +83,7 @@ public class coalTorch : MonoBehaviour
 
 		if(alwaysLit==true)
 		{
+			isLit = true;
 			litGeo.SetActive(true);
 			unlitGeo.SetActive(false);
 			burnSound.SetActive(true);
