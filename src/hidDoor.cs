@@ -28,7 +28,7 @@ public class hidDoor : MonoBehaviour
 
 		// Yaw is rounded to whole degrees to pick dir; eulerAngles returns 0 to 360, so the
 		// negative cases do not match.
-		if(Mathf.RoundToInt(transform.rotation.eulerAngles.y)==0)dir=1;
+		if(Mathf.RoundToInt(transform.rotation.eulerAngles.y)%360==0)dir=1;
 		if(Mathf.RoundToInt(transform.rotation.eulerAngles.y)==90)dir=2;
 		if(Mathf.RoundToInt(transform.rotation.eulerAngles.y)==180)dir=3;
 		if(Mathf.RoundToInt(transform.rotation.eulerAngles.y)==-90)dir=4;
@@ -65,7 +65,8 @@ public class hidDoor : MonoBehaviour
 	void Update ()
     {
 		// dset arms on reaching Destination and fires on arriving at the door cell; iset does the
-		// reverse, so each crossing plays the animation once.
+		// reverse, so each crossing plays the animation once. Without the hub there is no player.
+		if(AS==null)return;
 		if(AS.sim.playerObject.transform.position==Destination.transform.position && dset==false)dset=true;
 		if(AS.sim.playerObject.transform.position==transform.position && dset==true)
 		{
