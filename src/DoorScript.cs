@@ -193,8 +193,8 @@ public virtual void UnWallCell ()
 		if(!Application.isPlaying)
 		{
 			// In the editor this refreshes hasp and lock materials every frame so inspector edits
-			// show immediately.
-			StartCoroutine(HandleLockGeo());
+			// show immediately, without the unlock that HandleLockGeo plays.
+			hasp.SetActive(locked);
 			DoLockMats();
 		}
 
