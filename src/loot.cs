@@ -104,7 +104,7 @@ public class loot : MonoBehaviour{
 
 	IEnumerator Operate(){
 		if(Application.isPlaying){
-			if(!autoTake){
+			if(!autoTake && dep == null){
 			StartCoroutine(ChkGrabLoot());
 			}
 		}
