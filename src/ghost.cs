@@ -188,6 +188,8 @@ public class ghost : MonoBehaviour
   {
   int newxz = 0;
   string findName = null;
+  // Cleared first, so a turn with no cell behind (a reversal at the edge) haunts nothing.
+  BehindCellScript = null;
 
   // Yaw is rounded because localEulerAngles can return values like 89.99. Any yaw that is not 0,
   // 90, 180 or 270 matches no branch.

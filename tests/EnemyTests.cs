@@ -119,6 +119,16 @@ namespace Tests
 			for (int i = 0; i < 20 && p.Cell(5, 2).cellState == 1; i++) p.Do(i % 2 == 0 ? "RightArrow" : "LeftArrow");
 			Assert.Equal(-2, p.Cell(5, 2).cellState);
 			Assert.Equal(5, Mathf.RoundToInt(g.transform.position.x));
+			// Turning back at the north edge (M: a press only turns), it leaves the dark cell now
+			// ahead of it alone.
+			using var q = new Play();
+			q.Open(4);
+			g = q.One<ghost>();
+			q.Do("RightArrow", "RightArrow", "RightArrow", "UpArrow", "DownArrow", "M", "UpArrow", "DownArrow", "UpArrow", "M", "LeftArrow", "M");
+			Assert.Equal(1, q.Cell(5, 3).cellState);
+			q.Do("UpArrow");
+			Assert.Equal((4f, 180), (g.transform.position.z, Mathf.RoundToInt(g.transform.localEulerAngles.y)));
+			Assert.Equal(1, q.Cell(5, 3).cellState);
 		}
 
 		[Fact]
