@@ -169,9 +169,9 @@ public class cobweb : MonoBehaviour
 
 	public virtual void DoSpider()
 	{
-		// Spawns only when the camera is more than 3 and less than 5 units away. A spider that is
-		// set stops further spawns from this web.
-		if (WCS.cellState == 1 && mySpider == (UnityEngine.Object)null && dist2Player > 3 && dist2Player < 5)
+		// Spawns only when the camera is more than 3 and less than 5 units away, and only for
+		// spiderType 1 or 2. A spider that is set stops further spawns from this web.
+		if (WCS.cellState == 1 && mySpider == (UnityEngine.Object)null && dist2Player > 3 && dist2Player < 5 && (spiderType == 1 || spiderType == 2))
 		{
 			SpawnSpider();
 			// The spider is parented after it is created. The facing set below is therefore local
@@ -185,8 +185,7 @@ public class cobweb : MonoBehaviour
 
 	public virtual void SpawnSpider()
 	{
-		// The count goes up before the type check, even when spiderType is neither 1 nor 2 and no
-		// spider is made.
+		// DoSpider calls this only for spiderType 1 or 2, so the count goes up with each spider made.
 		AS.sim.enemiesInPlay = AS.sim.enemiesInPlay + 1;
 		switch (spiderType)
 		{

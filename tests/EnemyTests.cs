@@ -190,6 +190,14 @@ namespace Tests
 			Assert.True(first == null);
 			Assert.Equal("cell", cell.tag);
 			Assert.Equal(enemies, p.Sim.enemiesInPlay);
+			// A web with no spider type spawns nothing and counts no enemy.
+			using var q = new Play();
+			q.Open(6);
+			q.One<cobweb>().spiderType = 0;
+			enemies = q.Sim.enemiesInPlay;
+			q.Do("LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow", "UpArrow", "UpArrow", "DownArrow", "RightArrow", "RightArrow", "RightArrow");
+			Assert.Empty(Object.FindObjectsOfType<spider>());
+			Assert.Equal(enemies, q.Sim.enemiesInPlay);
 		}
 
 		[Fact]
