@@ -106,8 +106,8 @@ public class SawTrap : MonoBehaviour
 		{
 			AttachToCell();
 		}
-		// The dependent cells are looked up only for four-cell saws. The check in ChkDepStatus
-		// reads them no matter the width.
+		// The dependent cells are looked up only for four-cell saws, and ChkDepStatus reads them
+		// only for those.
 		if (width == 4)
 		{
 			Get4Dependants();
@@ -251,10 +251,9 @@ public class SawTrap : MonoBehaviour
 		int style = rStyle;
 		if (style == 0)
 		{
-			// The saw switches on only once. Its own cell needs state 1 or higher, and the three
-			// dependent cells need state 0 or higher. The dependent cells are read here without a
-			// check, so Get4Dependants has to have filled them.
-			if (CellScript.cellState >= 1 && DepCell1.cellState >= 0 && DepCell2.cellState >= 0 && DepCell3.cellState >= 0 && !turnedon)
+			// The saw switches on only once. Its own cell needs state 1 or higher, and on a
+			// four-cell saw the three dependent cells need state 0 or higher.
+			if (CellScript.cellState >= 1 && (width != 4 || DepCell1.cellState >= 0 && DepCell2.cellState >= 0 && DepCell3.cellState >= 0) && !turnedon)
 			{
 				turnedon = true;
 				sawGeo.transform.position = myCell.transform.position;

@@ -163,8 +163,8 @@ public class saw_oldbackup : MonoBehaviour
 
         if ((auto)&&(!autoing)&&(Application.isPlaying)&&(ScriptHub.sim.simReady))
             StartCoroutine(AutoTurn());
-        // This runs every frame once the map exists. With rStyle 0 it reads all three dependant
-        // cells, so rStyle 0 needs width 4 and a valid direction.
+        // This runs every frame once the map exists. With rStyle 0 and width 4 it reads all three
+        // dependant cells, so that needs a valid direction.
         if ((ScriptHub.sim.mapinit) && (ScriptHub.sim.map != null))
             ChkDepStatus();
 
@@ -188,9 +188,9 @@ public class saw_oldbackup : MonoBehaviour
     {  int r; 
         r = rStyle;
          if (r == 0) {        // condition matching
-            // The saw's own cell must have cellState of at least 1, and the three cells ahead must
-            // be at least 0. The turnedon test makes activation happen only once.
-            if ((CurrentCell.cellState >= 1)&&(DependantCell1.cellState >= 0) && (DependantCell2.cellState >= 0)&&(DependantCell3.cellState >= 0)&&
+            // The saw's own cell must have cellState of at least 1, and on a width-4 saw the three
+            // cells ahead must be at least 0. The turnedon test makes activation happen only once.
+            if ((CurrentCell.cellState >= 1)&&((width != 4) || (DependantCell1.cellState >= 0) && (DependantCell2.cellState >= 0)&&(DependantCell3.cellState >= 0))&&
                 (!turnedon)) {
                 turnedon = true;
                 sawGeo.transform.position = myCell.transform.position;
