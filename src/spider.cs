@@ -254,7 +254,7 @@ public IEnumerator AttackPlayer(){
              			transform.localScale = scale;
              	}
 
-              	SCS.cellOverlayObj.GetComponent<Renderer>().enabled = true;
+              	SCS.cellOverlayObj.GetComponent<Renderer>().enabled = false;
 
 }
 
