@@ -224,13 +224,14 @@ namespace Example
 			mm.m1SceneName = "map01"; mm.m2SceneName = "map02"; mm.m3SceneName = "map03";
 			mm.m4SceneName = "map04"; mm.m5SceneName = "map05"; mm.m6SceneName = "map06";
 			mm.m2Locked = mm.m3Locked = mm.m4Locked = mm.m5Locked = mm.m6Locked = mm.m7Locked = mm.m8Locked = true;
-			// Star thresholds: a win scores its points plus the energy bonus (energy x 100).
-			mm.m1star1val = 5000; mm.m1star2val = 8000; mm.m1star3val = 9500;
-			mm.m2star1val = 1000; mm.m2star2val = 2000; mm.m2star3val = 3000;
-			mm.m3star1val = 1000; mm.m3star2val = 2000; mm.m3star3val = 3000;
-			mm.m4star1val = 1000; mm.m4star2val = 2500; mm.m4star3val = 4000;
-			mm.m5star1val = 500; mm.m5star2val = 1000; mm.m5star3val = 2000;
-			mm.m6star1val = 4000; mm.m6star2val = 7000; mm.m6star3val = 9000;
+			// Star thresholds: a win scores its points plus the energy bonus (the energy left, 0 to
+			// 100), so each is the points of a plain win of that map plus the energy a star asks for.
+			mm.m1star1val = 125; mm.m1star2val = 155; mm.m1star3val = 170;
+			mm.m2star1val = 135; mm.m2star2val = 145; mm.m2star3val = 155;
+			mm.m3star1val = 110; mm.m3star2val = 120; mm.m3star3val = 130;
+			mm.m4star1val = 130; mm.m4star2val = 145; mm.m4star3val = 160;
+			mm.m5star1val = 120; mm.m5star2val = 125; mm.m5star3val = 135;
+			mm.m6star1val = 180; mm.m6star2val = 210; mm.m6star3val = 230;
 			mm.m7star1val = mm.m7star2val = mm.m7star3val = 100000;
 			mm.m8star1val = mm.m8star2val = mm.m8star3val = 100000;
 		}

@@ -200,8 +200,8 @@ public class map : MonoBehaviour {
 		wscore = GameObject.Find ("ScoreValue").GetComponent (typeof(UnityEngine.UI.Text)) as UnityEngine.UI.Text;
 		wscore.text = AS.sim.points.ToString ();
 		float bval;
-		// Bonus is energy times 100; for example 0.75 energy adds 75 points.
-		bval = AS.sim.pEnergy*100;
+		// Bonus is the energy left on its 0 to 100 scale; for example 75 energy adds 75 points.
+		bval = AS.sim.pEnergy;
 		yield return new WaitForSeconds (0.5f);
 		AS.InterfaceHub.GotPointsFX ();
 		energyBonusText.SetActive (true);

@@ -38,7 +38,7 @@ namespace Tests
 			p.Do("RightArrow", "RightArrow", "RightArrow", "UpArrow", "UpArrow", "LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow", "wait:1.5");
 			float energy = p.Sim.pEnergy;
 			p.Do("wait:1");
-			Assert.Equal(75 + energy * 100, p.Sim.points);
+			Assert.Equal(75 + energy, p.Sim.points);
 			Assert.True(p.AS.InterfaceHub.ls3.activeSelf);
 			Assert.Equal(p.Sim.points, mm.m1HS);
 			Assert.Equal(p.Sim.points, mm.mScores);

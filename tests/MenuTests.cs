@@ -18,7 +18,7 @@ namespace Tests
 		[Fact]
 		public void SplashShowsTheSlideThenTheMenuWithMusicAndSavedProgress()
 		{
-			string file = Seeded("m2lock\ti 1", "m1score\tf 9000", "m2score\tf 1500", "ScoreTotal\tf 10500");
+			string file = Seeded("m2lock\ti 1", "m1score\tf 160", "m2score\tf 140", "ScoreTotal\tf 300");
 			var host = new Example.Host(file);
 			GameObject slide = GameObject.Find("Splash").GetComponent<open_spash>().introSlide;
 			host.Run(1.6f);
@@ -32,7 +32,7 @@ namespace Tests
 			Assert.True(AS.Lsounds.menuMusic.GetComponent<AudioSource>().isPlaying);
 			Assert.False(AS.MapMan.m2Locked);
 			Assert.True(AS.MapMan.m3Locked);
-			Assert.Equal(9000, AS.MapMan.m1HS);
+			Assert.Equal(160, AS.MapMan.m1HS);
 			Assert.True(AS.MapMan.m1s2.activeSelf);
 			Assert.False(AS.MapMan.m1s3.activeSelf);
 			Assert.True(AS.MapMan.m2s1.activeSelf);
