@@ -42,6 +42,8 @@ public class map05_Scenario : MonoBehaviour {
 
 	public bool scenarioWon;
 
+	public bool objFailed;
+
 	public GameObject failObjPanel;
 
 	[HideInInspector] public allscripts scripts;
@@ -118,11 +120,14 @@ public void Awake() {
 
 					StartCoroutine (scripts.sim.MapS.Win ());	
 				}
-				// Nothing latches this branch, so FailObj starts again on every frame the player
-				// stays on the exit.
-				if (scripts.sim.torchesLit < 2) {
+				// objFailed latches this branch, so FailObj starts once each time the player
+				// reaches the exit, and not again on the frames the player stays there.
+				if (scripts.sim.torchesLit < 2 && !objFailed) {
+					objFailed = true;
 					StartCoroutine (scripts.sim.MapS.FailObj ());
 				}
+			} else {
+				objFailed = false;
 			}
 		} 
 		if (scenarioWon) {

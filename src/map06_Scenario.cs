@@ -35,6 +35,8 @@ public class map06_Scenario : MonoBehaviour {
 
 	public bool scenarioWon;
 
+	public bool objFailed;
+
 	public GameObject failObjPanel;
 
 	[HideInInspector] public allscripts scripts;
@@ -83,8 +85,8 @@ public void Awake() {
 
 		if (!scenarioWon) {
 			if (scripts.sim.playerObject.transform.position == exitMarkerA.transform.position || scripts.sim.playerObject.transform.position == exitMarkerB.transform.position) {
-				// Two or more lit torches win; fewer start FailObj on every frame the player
-				// stands there.
+				// Two or more lit torches win; fewer start FailObj once each time the player
+				// reaches the exit, latched by objFailed until the player leaves it.
 				if (scripts.sim.torchesLit >= 2) {
 					scripts.sim.simReady = false;
 					scenarioWon = true;
@@ -103,9 +105,12 @@ public void Awake() {
 
 					StartCoroutine (scripts.sim.MapS.Win ());	
 				}
-				if (scripts.sim.torchesLit < 2) {
+				if (scripts.sim.torchesLit < 2 && !objFailed) {
+					objFailed = true;
 					StartCoroutine (scripts.sim.MapS.FailObj ());
 				}
+			} else {
+				objFailed = false;
 			}
 		} 
 		if (scenarioWon) {

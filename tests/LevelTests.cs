@@ -111,10 +111,22 @@ namespace Tests
 			p.Do("DownArrow", "DownArrow", "wait:1");
 			Assert.True(sc.failObjPanel.activeSelf);
 			Assert.False(sc.scenarioWon);
-			p.Do("UpArrow", "wait:1", "click:FailObjOK");
+			p.Do("click:FailObjOK", "wait:2");
 			Assert.False(sc.failObjPanel.activeSelf);
-			p.Do("UpArrow", "RightArrow", "RightArrow", "DownArrow", "Space", "LeftArrow", "LeftArrow", "DownArrow", "DownArrow");
+			p.Do("UpArrow", "UpArrow", "RightArrow", "RightArrow", "DownArrow", "Space", "LeftArrow", "LeftArrow", "DownArrow", "DownArrow");
 			Won(p, 5, p.AS.MapMan);
+		}
+
+		[Fact]
+		public void Map06ExitWithOneTorchFailsTheObjectiveOnce()
+		{
+			using var p = new Play();
+			p.Open(6);
+			p.Do("LeftArrow", "LeftArrow", "DownArrow", "Space", "UpArrow", "wait:1", "RightArrow", "RightArrow", "DownArrow", "DownArrow", "Space", "DownArrow", "DownArrow", "wait:1");
+			map06_Scenario sc = p.One<map06_Scenario>();
+			Assert.True(sc.failObjPanel.activeSelf);
+			p.Do("click:FailObjOK", "wait:2");
+			Assert.False(sc.failObjPanel.activeSelf);
 		}
 
 		[Fact]
