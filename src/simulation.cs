@@ -488,10 +488,19 @@ public class simulation : MonoBehaviour
 	/// <summary>
 	/// Cells are found by name, built from a marker's world x and z joined by "x_y": a marker at x
 	/// 3, z 5 finds "3x_y5". The float-to-string conversion has to give exactly the text the cell
-	/// names use. If no object has that name, the previous neighbour is kept.
+	/// names use. If no object has that name (past the board's edge), the player's own cell stands
+	/// in for that neighbour, so none is kept from an earlier position.
 	/// </summary>
 	public virtual void GetLocalCells ()
 	{
+		northCell = playerCell;
+		NCScript = PCScript;
+		eastCell = playerCell;
+		ECScript = PCScript;
+		southCell = playerCell;
+		SCScript = PCScript;
+		westCell = playerCell;
+		WCScript = PCScript;
 		findCName = NorthMarker.transform.position.x.ToString() + "x_y" + NorthMarker.transform.position.z.ToString();
 		if (GameObject.Find(findCName) != null)
 		{
@@ -659,8 +668,9 @@ public class simulation : MonoBehaviour
 				charDir = 1;
 			}
 			// NCScript must already be set by GetLocalCells or TestTouchedAdj. Walls block the
-			// step but still cost the turn.
-			if(!NCScript.isWall)
+			// step but still cost the turn; so does the board's edge, where the north cell is the
+			// player's own.
+			if(!NCScript.isWall && northCell != playerCell)
 			{
 				ScriptHub.Lsounds.PlayStep();
 				if(!useAnim)
@@ -786,7 +796,7 @@ public class simulation : MonoBehaviour
 				
 				charDir = 2;
 			}
-			if(!ECScript.isWall)
+			if(!ECScript.isWall && eastCell != playerCell)
 			{
 				ScriptHub.Lsounds.PlayStep();
 				if(!useAnim)
@@ -908,7 +918,7 @@ public class simulation : MonoBehaviour
 
 				charDir = 3;
 			}
-			if(!SCScript.isWall)
+			if(!SCScript.isWall && southCell != playerCell)
 			{
 				ScriptHub.Lsounds.PlayStep();
 				if(!useAnim)
@@ -1028,7 +1038,7 @@ public class simulation : MonoBehaviour
 
 				charDir = 4;
 			}
-			if(!WCScript.isWall)
+			if(!WCScript.isWall && westCell != playerCell)
 			{
 				ScriptHub.Lsounds.PlayStep();
 				if(!useAnim)

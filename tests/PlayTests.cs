@@ -112,6 +112,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void WithoutRevealingAPressPastTheBoardsEdgeNeitherStepsNorCosts()
+		{
+			using var p = new Play(null, "skipRevealing=true");
+			p.Open(5);
+			p.Do("UpArrow", "RightArrow", "LeftArrow", "DownArrow", "Space", "DownArrow", "DownArrow");
+			Assert.Equal((2, 0), p.Player);
+			float actions = p.Sim.actions;
+			p.Do("DownArrow");
+			Assert.Equal((2, 0), p.Player);
+			Assert.Equal(actions, p.Sim.actions);
+		}
+
+		[Fact]
 		public void EachActionCostsEnergyThenTheEnemiesTakeTheirTurn()
 		{
 			using var p = new Play();
