@@ -337,12 +337,12 @@ public class simulation : MonoBehaviour
 			chib.GetComponent<Animation>().Play("Idle_KntProto00");
 	}
 	/// <summary>
-	/// In LateUpdate, after the frame's costs have been applied, zero health also forces energy to
-	/// zero.
+	/// In LateUpdate, after the frame's costs have been applied, health at or below zero also forces
+	/// energy to zero.
 	/// </summary>
 	public virtual void LateUpdate()
 	{
-		if(pHealth == 0)
+		if(pHealth <= 0)
 		{
 			pEnergy = 0;
 		}
@@ -422,9 +422,9 @@ public class simulation : MonoBehaviour
 
 	}
 	/// <summary>
-	/// Death checks. Without mergeEnergy the player dies when energy or health reaches 0. With
-	/// mergeEnergy only health counts. simReady is cleared before the wait, so no input is taken
-	/// while the death sounds play.
+	/// Death checks. Without mergeEnergy the player dies when energy or health reaches 0, once even
+	/// when both have. With mergeEnergy only health counts. simReady is cleared before the wait, so
+	/// no input is taken while the death sounds play.
 	/// </summary>
 	public virtual IEnumerator ChkEnergy ()
 	{
@@ -438,7 +438,7 @@ public class simulation : MonoBehaviour
 			playerCont.GetComponent<AudioSource>().PlayOneShot(ScriptHub.Lsounds.playerFuneral, 1);
 			MapS.failPanel.SetActive(true);
 		}
-		if(pHealth <= 0 && !mergeEnergy)
+		else if(pHealth <= 0 && !mergeEnergy)
 		{
 			simReady = false;
 			print ("healthdead");
