@@ -140,11 +140,11 @@ public class GridCell : MonoBehaviour
 		{
 			transform.parent = cellContainer.transform;
 			transform.tag = "cell";
-			// Quaternion.y is a component of the quaternion, not an angle in degrees.
-			float parentRotationY = transform.parent.transform.rotation.y;
-			Quaternion rotation = transform.rotation;
+			// The cell takes the container's yaw in degrees and keeps its own pitch and roll.
+			float parentRotationY = transform.parent.transform.eulerAngles.y;
+			Vector3 rotation = transform.eulerAngles;
 			rotation.y = parentRotationY;
-			transform.rotation = rotation;
+			transform.eulerAngles = rotation;
 		}
 		if (isWall)
 		{

@@ -256,6 +256,8 @@ namespace UnityEngine
 			set => localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
 		}
 
+		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+
 		internal Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 
 		// Setting the parent keeps the world position, rotation and scale, as in Unity.
