@@ -245,7 +245,7 @@ public class GridCell : MonoBehaviour
 		{
 			revealed = true;
 		}
-		if (!(AllScriptsHub.sim.skipRevealing))
+		if (AllScripts != null && !(AllScriptsHub.sim.skipRevealing))
 		{
 			// This test joins "!=" checks with ||, and a transform can equal at most one of the
 			// four neighbours, so the branch always runs whenever the camera is moving.
